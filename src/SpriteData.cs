@@ -1,0 +1,23 @@
+/*
+ * Holds a list of tile assets, each a name paired with a Tilemaps tile, and on Start passes itself
+ * to General.GeneralSys.Start.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+public class SpriteData : MonoBehaviour
+{
+    public List<TileDataUnit> units = new List<TileDataUnit>();
+    // Start is called before the first frame update
+    public void Start()
+    {
+        General.GeneralSys.Start(this);
+        
+    }
+    
+}
+[CreateAssetMenu(fileName = "SpriteTile", menuName = "ScriptableObjects/SpriteTile", order = 1)]
+public class TileDataUnit: ScriptableObject
+{
+    public string Name;
+    public UnityEngine.Tilemaps.Tile TileU;
+}
