@@ -376,15 +376,16 @@ public class AvatarController : MonoBehaviour
         {
             preast = id;
         }
+        public int GetKey() => preast;
         /// <summary>
-        /// The preset must have no more entries than there are fragments; fragments beyond its
-        /// length keep their current x.
+        /// The preset must have no more entries than there are fragments; each one it covers starts
+        /// at colour 0 of its palette, and fragments beyond its length keep their current IdColor.
         /// </summary>
         public void SetLayers(List<AvatarBody.BodyFragment> bodyFragments)
         {
             for (int i = 0; i < Presets[preast].vector2s.Length; i ++)
             {
-                bodyFragments[i].IdColor.x = Presets[preast].vector2s[i];
+                bodyFragments[i].IdColor = new Vector2Int(Presets[preast].vector2s[i], 0);
             }
         }
         public Sprite GetAvatar()

@@ -165,9 +165,9 @@ public static class PaletteManager
 
         weight = 0;
 
-        OpenModel(selectModel);
+        selectLayer = 0;
 
-        SwitchLayerUI(0);
+        OpenModel(selectModel);
     }
 
     /// <summary>
@@ -220,8 +220,8 @@ public static class PaletteManager
     }
 
     /// <summary>
-    /// Moves the row highlight. It returns false when the row is already selected, and callers then
-    /// skip rebuilding the selection lists.
+    /// Moves the row highlight and rebuilds the selection lists for the new row. It returns false
+    /// when the row is already selected.
     /// </summary>
     private static bool SwitchLayerUI(int id)
     {
@@ -232,6 +232,10 @@ public static class PaletteManager
         selectLayer = id;
 
         ui.AvatarLayerList.GetChild(selectLayer).GetComponent<Image>().color = ui.Colors[1];
+
+        SelectPallete();
+
+        SelectPalleteColors();
 
         return true;
     }
@@ -341,14 +345,16 @@ public static class PaletteManager
 
         ui.modelName.text = str;
 
-        avatarBody.Data.SetName(str);
+        avatarBody.Data.Name = str;
 
         SaveLocalization(str, avatarBody.Body.name, "GData", "GModel");
+
+        FileLoader.Saver.SaveGModel(avatarBody);
     }
 
     /// <summary>
-    /// The preset's localized text is stored under a key built from the model key plus the new
-    /// Data.Name.
+    /// The preset's localized text is stored under its index, in the file named by the model key
+    /// plus "Preset", where the loader reads it.
     /// </summary>
     private static void ReNamePreset()
     {
@@ -356,20 +362,22 @@ public static class PaletteManager
 
         ui.modelPresetName.text = str;
 
-        avatarBody.Data.Name = str;
+        avatarBody.Data.SetName(str);
 
-        SaveLocalization(avatarBody.Data.GetName(), avatarBody.Body.name, "GData", "GModel" + avatarBody.Data.Name);
+        SaveLocalization(avatarBody.Data.GetName(), avatarBody.Data.GetKey().ToString(), "GData", avatarBody.Body.name + "Preset");
+
+        FileLoader.Saver.SaveGModel(avatarBody);
     }
 
     /// <summary>
-    /// Rebuilds the layer rows for model id. Row i always matches bodyFragments[i], and the button
+    /// Rebuilds the layer rows for the model. Row i always matches bodyFragments[i], and the button
     /// handlers rely on that index.
     /// </summary>
-    private static void OpenModel(int id)
+    private static void OpenModel(int model)
     {
         ui.avatarC.ClearAvatar();
 
-        AvatarController.AvatarBody avatar = ui.avatarC.GetAvatar(id, null);
+        AvatarController.AvatarBody avatar = ui.avatarC.GetAvatar(model, null);
 
         ui.modelName.text = avatar.Data.Name;
 
@@ -432,6 +440,9 @@ public static class PaletteManager
                 bodyFragments.Add(list[i]);
             }
         }
+
+        // A model with fewer rows than the selected row's number starts on its first row.
+        if (selectLayer >= bodyFragments.Count) selectLayer = 0;
 
         ui.AvatarLayerList.GetChild(selectLayer).GetComponent<Image>().color = ui.Colors[1];
 
@@ -655,22 +666,18 @@ public static class PaletteManager
 
             paletteCase.Colors.RemoveAt(id);
 
-            // Rows of this palette whose index is at or after the removed color are moved down by
-            // one.
+            // Rows of this palette whose index is after the removed color are moved down by one; rows
+            // on it take the color that moved into its place, or the new last one.
             for (int i = 0; i < bodyFragments.Count; i++)
                 if(bodyFragments[i].IdColor.x == idColorLayer.x)
                     if (bodyFragments[i].IdColor.y >= id)
                     {
-                    if (bodyFragments[i].IdColor.y == paletteCase.Colors.Count)
-                    {
-                        ui.AvatarLayerList.GetChild(i).GetChild(2).GetComponent<Image>().color = paletteCase.Colors[paletteCase.Colors.Count - 1];
-                    }
-                    else
-                    {
-                        ui.AvatarLayerList.GetChild(i).GetChild(2).GetComponent<Image>().color = paletteCase.Colors[id];
-                    }
+                    if (bodyFragments[i].IdColor.y > id || id == paletteCase.Colors.Count)
+                        bodyFragments[i].IdColor.y--;
 
-                    bodyFragments[i].IdColor.y--;
+                    ui.AvatarLayerList.GetChild(i).GetChild(2).GetComponent<Image>().color = paletteCase.Colors[bodyFragments[i].IdColor.y];
+
+                    avatarBody.ViewColor(bodyFragments[i], paletteCase.Colors[bodyFragments[i].IdColor.y]);
                 }
             
         }
@@ -973,9 +980,8 @@ public static class PaletteManager
                 break;
 
             case -1:
-                // The check is made before incrementing, so the page can move one past the last
-                // full page.
-                if (palletLayer * palletMaxSize < sortPalettes.Count)
+                // Moves on only when the next page starts at an existing palette.
+                if ((palletLayer + 1) * palletMaxSize < sortPalettes.Count)
                 {
                     palletLayer++;
                 }
@@ -1310,8 +1316,14 @@ public static class PaletteManager
 
             t.GetChild(3).GetComponent<TextMeshProUGUI>().text = $"{1}/ {paletteCase.Colors.Count}";
 
-            // The color index is left unchanged here.
-            bodyFragments[selectLayer].IdColor.x = paletteCase.GlobalId;
+            // The row starts at the new palette's first color.
+            bodyFragments[selectLayer].IdColor = new Vector2Int(paletteCase.GlobalId, 0);
+
+            t.GetChild(1).GetComponent<Image>().sprite = paletteCase.Map;
+
+            t.GetChild(2).GetComponent<Image>().color = paletteCase.Colors[0];
+
+            avatarBody.ViewColor(bodyFragments[selectLayer], paletteCase.Colors[0]);
 
             FileLoader.Saver.SaveGModel(avatarBody);
 
@@ -1339,8 +1351,10 @@ public static class PaletteManager
 
     private static void BindPresetSelect(Button button, int id)
     {
-        // The preset key is set first, so the reopened model loads that preset.
+        // The preset key is set first and its palettes put on the body, so the reopened model shows
+        // that preset.
         button.onClick.AddListener(() => avatarBody.Data.SetKey(id));
+        button.onClick.AddListener(() => { var fragments = avatarBody.GetLayers(); avatarBody.Data.SetLayers(fragments); avatarBody.Rand(fragments); });
         button.onClick.AddListener(() => OpenModel(selectModel));
         button.onClick.AddListener(() => ui.ModelWindow.SetActive(false));
     }

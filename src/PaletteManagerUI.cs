@@ -110,11 +110,11 @@ public class PaletteManagerUI : MonoBehaviour
             }
             if (Input.GetKeyDown(KeyCode.D))
             {
-                PaletteManager.SwitchLayerSize(true);
+                PaletteManager.SwitchLayerSize(true, -1);
             }
             if (Input.GetKeyDown(KeyCode.A))
             {
-                PaletteManager.SwitchLayerSize(false);
+                PaletteManager.SwitchLayerSize(false, -1);
             }
             if (Input.GetKeyDown(KeyCode.Escape))
             {

@@ -194,7 +194,8 @@ namespace FileLoader
 
             OpenLocalization("Pallete", "Pallete");
             string path = GData.mainPath + "Data/Pallete/";
-            string[] files = Directory.GetFiles(path, "*.png");
+            // Files are named by GlobalId, so they are taken in the order of that number.
+            string[] files = Directory.GetFiles(path, "*.png").OrderBy(f => int.Parse(Path.GetFileNameWithoutExtension(f))).ToArray();
             for (int i = 0; i < files.Length; i++)
             {
                 byte[] fileData = File.ReadAllBytes(files[i]);
@@ -286,23 +287,23 @@ namespace FileLoader
             if (!File.Exists(str)) return false;
             var RootNode = XDocument.Parse(File.ReadAllText(str)).Element("root");
 
-            data.Name = LoadLocalization(key, rootNode);
+            // A model or preset that was never renamed keeps its key, or "Def", as its name.
+            data.Name = rootNode.Element("Word" + key)?.Value ?? key;
 
             rootNode = OpenLocalization("GData", key + "Preset");
-            var files = Directory.GetFiles(GData.mainPath + "Data/GModel/" + key + "/", "*.xml");
-            var studio = Directory.GetFiles(GData.mainPath + "Data/GModel/" + key + "/", "*.png");
+            var files = Directory.GetFiles(GData.mainPath + "Data/GModel/" + key + "/", "*.xml").OrderBy(f => int.Parse(Path.GetFileNameWithoutExtension(f))).ToArray();
 
-            // XML and PNG files are paired by listing index, so each preset needs a matching image
-            // and the two counts must agree. Sorting order decides the pairing.
+            // Each preset <index>.xml is paired with its portrait <index>.png, when one was taken.
             AvatarController.AvatarData.PresetModel[] Pre = new AvatarController.AvatarData.PresetModel[files.Length];
 
 
             for (int i = 0; i < files.Length; i++)
             {
                 var com2 = XDocument.Parse(File.ReadAllText(files[i])).Element("root");
-                Pre[i] = new AvatarController.AvatarData.PresetModel("Def", com2.Element("Data").Value.Split('_').Select(int.Parse).ToArray());
+                Pre[i] = new AvatarController.AvatarData.PresetModel(rootNode.Element("Word" + Path.GetFileNameWithoutExtension(files[i]))?.Value ?? "Def", com2.Element("Data").Value.Split('_').Select(int.Parse).ToArray());
 
-                var fileData = File.ReadAllBytes(studio[i]);
+                if (!File.Exists(Path.ChangeExtension(files[i], "png"))) continue;
+                var fileData = File.ReadAllBytes(Path.ChangeExtension(files[i], "png"));
                 Texture2D tex2D = new Texture2D(1, 1); tex2D.filterMode = FilterMode.Point;
                 tex2D.LoadImage(fileData);
                 // The pivot is centred and the scale is 100 pixels per unit.

@@ -92,7 +92,7 @@ namespace FileLoader
 
             byte[] bytes = texture.EncodeToPNG();
 
-            // The file is named by GlobalId, while loading orders palettes by directory listing.
+            // The file is named by GlobalId, and loading orders palettes by that number.
             File.WriteAllBytes(path + $"{paletteCase.GlobalId}.png", bytes);
         }
 
@@ -128,8 +128,11 @@ namespace FileLoader
             }
             rootNode.Add(new XElement("Data", text));
             XDocument doc = new XDocument(rootNode);
+            // The model's file marks it as saved; its current preset goes to <model>/<preset>.xml.
             string path = GData.mainPath + "Data/GModel/";
             File.WriteAllText(path + avatarB.Body.name + ".xml", doc.ToString());
+            Directory.CreateDirectory(path + avatarB.Body.name);
+            File.WriteAllText(path + avatarB.Body.name + "/" + avatarB.Data.GetKey() + ".xml", doc.ToString());
         }
 
         public static void SaveUnits(TileUnit tile)

@@ -116,18 +116,22 @@ public class Chunk
         public Layers(int size)
         {
             Vectors = new Vector3Int[size];
+            Position = new int[size];
+            StagesId = new int[size];
             ClearLayer();
         }
 
         /// <summary>
-        /// Marks each vector unused by setting x to -1. Position, StagesId and VariantId are never
-        /// allocated here.
+        /// Marks each vector unused by setting x to -1, and each cell empty with -1. VariantId is
+        /// never allocated here.
         /// </summary>
         public void ClearLayer()
         {
             for(int i = 0; i < Vectors.Length;i++)
             {
                 Vectors[i][0] = -1;
+                Position[i] = -1;
+                StagesId[i] = -1;
             }
         }
     }
@@ -168,6 +172,7 @@ public class Chunk
     {
 
         TpLinks = new List<TpLink>();
+        Units = new List<ChunkCase>();
         this.region = region;
         BaseTile = region.BaseTile;
         Position = position;
@@ -240,23 +245,26 @@ public class Chunk
                 if(temp!=-1)
                 Units[temp].Remove(j);
                 ch.Add(j,stage);
+                Layer[layer].Position[j] = idit;
             }
             else
             {
                 if(!ch.CallStage(j,stage))
                 ch.SwitchStage(j,stage);
             }
-            ReDraw(j,tileUnit.tile);
+            Layer[layer].StagesId[j] = stage;
         }       
+        ReDraw(layer,cell,tileUnit.tile);
 
 
     }
     /// <summary>
-    /// Unpacks a cell id with LocalSize as the row width; id 35 with LocalSize 16 gives (3, 2).
+    /// Unpacks a cell id written column by column, as ConverterVol writes it, and adds the chunk's
+    /// place in the region; id 35 with LocalSize 16 in chunk (1, 0) gives (18, 3).
     /// </summary>
     private Vector3Int GetVector(int id)
     {
-            return new Vector3Int((id%region.LocalSize),(id/region.LocalSize),0);
+            return new Vector3Int(id/region.LocalSize+Position.x*region.LocalSize,id%region.LocalSize+Position.y*region.LocalSize,0);
             
     }
     private void ReDraw(int layer, UnityEngine.Tilemaps.Tile tileUnit)
@@ -266,7 +274,7 @@ public class Chunk
     private void ReDraw(int layer, int[] pos, UnityEngine.Tilemaps.Tile tileUnit)
     {
         for(int i = 0; i<pos.Length;i++)
-        region.Map[layer].SetTile(GetVector(i), tileUnit);
+        region.Map[layer].SetTile(GetVector(pos[i]), tileUnit);
         Debug.Log("Метод отрисовки тайлов");
     }
 

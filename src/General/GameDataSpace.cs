@@ -93,36 +93,37 @@ namespace General
                 else
                 {
                     point = TestP(v);
+                    chunk = region.chunks[b];
                 }
             }
             else
             {
-                v = point;
+                point = v;
             }
-            // Sets one coordinate of v to an edge value that depends on num: 0 and 1 set y to
-            // LocalSize-1 and 0, while 2 and 3 set x to LocalSize-1 and 0.
+            // Takes the coordinate that the step crossed to the far side: 0 and 2 set x to
+            // LocalSize-1 and 0, while 1 and 3 set y to LocalSize-1 and 0.
             Vector3Int TestP(Vector3Int v)
             {
                 switch (num)
                 {
                     case 0:
-                        v[1] = region.LocalSize - 1;
-                        break;
-                    case 1:
-                        v[1] = 0;
-                        break;
-                    case 2:
                         v[0] = region.LocalSize - 1;
                         break;
-                    case 3:
+                    case 1:
+                        v[1] = region.LocalSize - 1;
+                        break;
+                    case 2:
                         v[0] = 0;
+                        break;
+                    case 3:
+                        v[1] = 0;
                         break;
                 }
                 return v;
 
             }
-            // Every call that does not return early moves Body to point.
-            Body.position = point;
+            // Every call that does not return early moves Body to point, placed in the region.
+            Body.position = point + chunk.Position * region.LocalSize;
 
         }
     }

@@ -21,6 +21,7 @@ namespace General
         private static Storage GlobalStorage;
         private static List<Region> listRegion;
         private static Region gRegion;
+        private static UnityEngine.Tilemaps.Tilemap[] Map;
         /// <summary>
         /// Builds a TileUnit and takes its tile from the sprite entry whose Name equals sprit.
         /// </summary>
@@ -53,6 +54,7 @@ namespace General
         public static void Start(SpriteData imageList)
         {
             GlobalStorage = new Storage();
+            Map = imageList.Map;
             FileLoader.Loader.ConnectImage(imageList);
             bool AUA = false;
             GameDataSpace.SetUnits(FileLoader.Loader.LoadUnits());
@@ -90,6 +92,7 @@ namespace General
         public static void TestRegion()
         {
             Region r1 = new Region("Cave",GameDataSpace.GetUnit().Find(x=>x.Name== "CaveFloor"), ChunkSize);
+            r1.Map = Map;
             // Uses the same {minX, minY, maxX, maxY} layout that SetUnit produces; water spans the
             // corners (5,5) and (7,6).
             int[] a1 = new int[] { 5,5,7,6 };

@@ -92,9 +92,9 @@ namespace General
             return false;
         }
         /// <summary>
-        /// v holds four tile coordinates in the order used by the loops below (x0, y0, x1, y1),
-        /// rounded up to chunk indices. With LocalSize 16, v = {5, 5, 40, 40} gives chunks {1, 1,
-        /// 3, 3}.
+        /// v holds two corner tiles, both included, as (x0, y0, x1, y1), rounded down to chunk
+        /// indices. With LocalSize 16, v = {5, 5, 40, 40} gives chunks {0, 0, 2, 2}; each chunk gets
+        /// its part as chunk-local {x0, y0, x1, y1} with the end excluded, as ConverterVol reads it.
         /// </summary>
         public void Chanker(string str, int[] v, int level, int stage)
         {
@@ -103,17 +103,15 @@ namespace General
             // Sized 4 because v is read as exactly four values; a longer v overflows it.
             int[] chunks = new int[4];
             for(int i = 0; i < v.Length;i++)
-                chunks[i] = Mathf.CeilToInt(1f*v[i]/LocalSize);
+                chunks[i] = Mathf.FloorToInt(1f*v[i]/LocalSize);
             int[] dang = new int[4];
-            // Upper chunk bounds are exclusive, so ranges that round to the same chunk produce no
-            // iterations.
-            for(int x = chunks[0]; x< chunks[2];x++)
-            for(int y = chunks[1];y<chunks[3];y++)
+            for(int x = chunks[0]; x<= chunks[2];x++)
+            for(int y = chunks[1];y<=chunks[3];y++)
             {
-                dang[0] = x==chunks[0]?v[0]:0;
-                dang[1] = x+1==chunks[2]?v[2]:LocalSize;
-                dang[2] = y==chunks[1]?v[1]:0;
-                dang[1] = y+1==chunks[3]?v[3]:LocalSize;
+                dang[0] = x==chunks[0]?v[0]-x*LocalSize:0;
+                dang[2] = x==chunks[2]?v[2]-x*LocalSize+1:LocalSize;
+                dang[1] = y==chunks[1]?v[1]-y*LocalSize:0;
+                dang[3] = y==chunks[3]?v[3]-y*LocalSize+1:LocalSize;
                 AddChunker(ConverterVol(dang),new Vector3Int(x,y,0),unit,stage);
 
             }
