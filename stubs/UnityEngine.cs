@@ -6,7 +6,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using BigGustave;
+using StbImageSharp;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -325,28 +326,33 @@ namespace UnityEngine
         /// <summary>Decodes a PNG; its top row becomes the texture's last row, as in Unity.</summary>
         public bool LoadImage(byte[] data)
         {
-            Png png = Png.Open(data);
+            ImageResult png = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
             format = TextureFormat.RGBA32;
             Resize(png.Width, png.Height);
             for (int y = 0; y < height; y++)
                 for (int x = 0; x < width; x++)
                 {
-                    Pixel p = png.GetPixel(x, height - 1 - y);
-                    pixels[y * width + x] = new Color(p.R / 255f, p.G / 255f, p.B / 255f, p.A / 255f);
+                    int i = ((height - 1 - y) * width + x) * 4;
+                    pixels[y * width + x] = new Color(png.Data[i] / 255f, png.Data[i + 1] / 255f, png.Data[i + 2] / 255f, png.Data[i + 3] / 255f);
                 }
             return true;
         }
 
         public byte[] EncodeToPNG()
         {
-            PngBuilder builder = PngBuilder.Create(width, height, format != TextureFormat.RGB24);
+            int channels = format == TextureFormat.RGB24 ? 3 : 4;
+            var data = new byte[width * height * channels];
             for (int y = 0; y < height; y++)
                 for (int x = 0; x < width; x++)
                 {
                     Color c = pixels[y * width + x];
-                    builder.SetPixel(new Pixel(Color.Byte(c.r), Color.Byte(c.g), Color.Byte(c.b), Color.Byte(c.a), false), x, height - 1 - y);
+                    int i = ((height - 1 - y) * width + x) * channels;
+                    data[i] = Color.Byte(c.r); data[i + 1] = Color.Byte(c.g); data[i + 2] = Color.Byte(c.b);
+                    if (channels == 4) data[i + 3] = Color.Byte(c.a);
                 }
-            return builder.Save();
+            var stream = new MemoryStream();
+            new ImageWriter().WritePng(data, width, height, channels == 3 ? StbImageWriteSharp.ColorComponents.RedGreenBlue : StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
+            return stream.ToArray();
         }
     }
 
