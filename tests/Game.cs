@@ -44,10 +44,10 @@ public class Game
         return output;
     }
 
-    /// <summary>The attribute printed by show for the object at path, such as text or color.</summary>
-    public static string Get(string output, string path, string attribute) =>
+    /// <summary>Each value that show printed for the object at path, such as its text or color.</summary>
+    public static string[] Get(string output, string path, string attribute) =>
         Regex.Matches(output, "^" + Regex.Escape(path) + " .*?" + attribute + "=(\"[^\"]*\"|\\S+)", RegexOptions.Multiline)
-            .Select(m => m.Groups[1].Value.Trim('"')).LastOrDefault();
+            .Select(m => m.Groups[1].Value.Trim('"')).ToArray();
 
     /// <summary>Runs the scene in this process, capturing what it prints.</summary>
     public static string InProcess(Action act)
