@@ -148,7 +148,7 @@ namespace UnityEngine
         /// <summary>Prints each active object with its texts, colours, sprites, values and cells.</summary>
         static void Show(Transform t, string path)
         {
-            if (!t.gameObject.activeSelf) return;
+            if (!t.gameObject.activeInHierarchy) return;
             var parts = new List<string> { path };
             if (t.localPosition.x != 0 || t.localPosition.y != 0) parts.Add("@" + t.position);
             parts.AddRange(t.gameObject.components.Select(c => c.Describe()).Where(d => d != null));

@@ -72,3 +72,106 @@ public class CharacterRoomTests
         Assert.True(File.Exists(Path.Combine(game.Data, "Data/GModel/Fox/0.png")));
     }
 }
+
+public class PaletteWindowTests
+{
+    const string Row = "Canvas/AvatarLayerList/";
+    const string List = "Canvas/PalletWindow/PalletList/";
+
+    static string[] Create(string name, string action = "0") =>
+        new[] { "click Canvas/PalletWindow/PalletListButton/" + action, "type Canvas/WarningWindow/Input " + name, "click Canvas/WarningWindow/Yes" };
+
+    [Fact]
+    public void PaletteWindowOpensOnTheRowsPaletteFiltersByGroupPagesAndSelects()
+    {
+        string[] creates = Enumerable.Range(8, 33).SelectMany(i => Create("P" + i)).ToArray();
+        string output = new Game().Run("TestCarterRoom", new[] { "click " + Row + "2/Palette", "show Canvas/PalletWindow", "click Canvas/PalletWindow/Forward",
+            "show Canvas/PalletWindow", "click Canvas/PalletWindow/PalletListHead/0", "show " + List + "7", "click " + List + "5", "show Canvas/PalletWindow/PalletList",
+            "click Canvas/PalletWindow/PalletListHead/2" }
+            .Concat(creates).Concat(new[] { "click Canvas/PalletWindow/PalletListHead/0", "click Canvas/PalletWindow/Forward", "show Canvas/PalletWindow",
+            "click Canvas/PalletWindow/Forward", "show Canvas/PalletWindow/Page", "click Canvas/PalletWindow/Back", "show Canvas/PalletWindow/Page",
+            "click Canvas/PalletWindow/Close", "show Canvas" }).ToArray());
+        Assert.Equal(new[] { "Denim", "Denim" }, Game.Get(output, List + "0/Text", "text").Take(2));
+        Assert.Equal("#FFCC33FF", Game.Get(output, List + "0", "color")[0]);
+        Assert.Equal("#FFCC33FF", Game.Get(output, "Canvas/PalletWindow/PalletListHead/2", "color")[0]);
+        Assert.DoesNotContain(List + "1", output.Substring(0, output.IndexOf(List + "7")));
+        Assert.Equal(new[] { "1/1", "1/1", "2/2", "2/2", "1/2" }, Game.Get(output, "Canvas/PalletWindow/Page", "text"));
+        Assert.Equal("Lipstick", Game.Get(output, List + "7/Text", "text")[0]);
+        Assert.Equal(new[] { "#CCCCCCFF", "#FFCC33FF" }, new[] { Game.Get(output, List + "4", "color").Last(), Game.Get(output, List + "5", "color").Last() });
+        Assert.Equal("P40", Game.Get(output, List + "0/Text", "text").Last());
+        Assert.DoesNotContain(List + "1 ", output.Substring(output.LastIndexOf(List + "0")));
+        Assert.DoesNotContain("Canvas/PalletWindow", output.Substring(output.LastIndexOf("Canvas/PalletWindow/Page")).Split('\n', 2)[1]);
+    }
+
+    [Fact]
+    public void PaletteActionsGoThroughTheWarningWindowAndAreSaved()
+    {
+        var game = new Game();
+        string output = game.Run("TestCarterRoom", new[] { "click " + Row + "0/Palette" }.Concat(Create("Blond"))
+            .Concat(new[] { "show Canvas/WarningWindow/Text" }).Concat(Create("Raven")).Concat(new[] { "show Canvas/WarningWindow", "show " + Row + "0", "show Fox/Model/Drawables/Hair_1",
+            "click " + Row + "0/RemoveColor", "show Canvas/WarningWindow", "show " + Row + "0/Count", "click " + List + "0" }).Concat(Create("Copper", "1"))
+            .Concat(new[] { "show " + Row + "0", "click " + List + "1", "click Canvas/PalletWindow/PalletListButton/2", "show " + Row + "0", "click " + Row + "0/Palette",
+            "click " + List + "2" }).Concat(Create("Crow", "3")).Concat(new[] { "show " + List + "2/Text", "click Canvas/PalletWindow/PalletListButton/4",
+            "show Canvas/WarningWindow/Groups/0", "click Canvas/WarningWindow/Groups/1", "click Canvas/WarningWindow/Yes", "show Canvas" }).ToArray());
+        Assert.EndsWith("\nThis palette has already been created, please choose another name", Game.Get(output, "Canvas/WarningWindow/Text", "text")[0]);
+        Assert.DoesNotContain("Canvas/WarningWindow ", output);
+        Assert.Equal(new[] { "Raven", "Copper", "Blond" }, Game.Get(output, Row + "0/Palette/Text", "text").Take(3));
+        Assert.Equal(new[] { "1/ 1", "1/ 1", "1/ 5", "1/ 3" }, Game.Get(output, Row + "0/Count", "text").Take(4));
+        Assert.Equal(new[] { "#CCCCCCFF", "#452414FF", "#E6CC80FF" }, Game.Get(output, Row + "0/Color", "color").Take(3));
+        Assert.Equal("#CCCCCCFF", Game.Get(output, "Fox/Model/Drawables/Hair_1", "color")[0]);
+        Assert.Equal(new[] { "Crow" }, Game.Get(output, List + "2/Text", "text").Take(1));
+        Assert.Equal("#FFCC33FF", Game.Get(output, "Canvas/WarningWindow/Groups/0", "color")[0]);
+        Assert.Equal(new[] { "Denim", "Crow" }, new[] { Game.Get(output, List + "0/Text", "text").Last(), Game.Get(output, List + "1/Text", "text").Last() });
+        Assert.Equal("#FFCC33FF", Game.Get(output, "Canvas/PalletWindow/PalletListHead/2", "color").Last());
+        Assert.Contains("<Data>0_0_1_2_3_4_5_6_1_0</Data>", File.ReadAllText(Path.Combine(game.Data, "Data/Pallete.xml")));
+        Assert.Contains("<Word8>Crow</Word8>", File.ReadAllText(Path.Combine(game.Data, "Localization/Eng/Pallete/Pallete.xml")));
+        Assert.Contains("<Data>1_1_2_3_4_6_7</Data>", File.ReadAllText(Path.Combine(game.Data, "Data/GModel/Fox/0.xml")));
+        Assert.Equal("#452414FF", Game.Pixel(Path.Combine(game.Data, "Data/Pallete/9.png"), 0).ToString());
+    }
+}
+
+public class ModelWindowTests
+{
+    const string Row = "Canvas/AvatarLayerList/";
+
+    [Fact]
+    public void ModelAndPresetAreRenamedAndChosenFromTheirWindows()
+    {
+        string output = new Game().Run("TestCarterRoom", "click Canvas/RenameModel", "show Canvas/WarningWindow/Input", "type Canvas/WarningWindow/Input Vixen",
+            "click Canvas/WarningWindow/Yes", "click Canvas/RenamePreset", "type Canvas/WarningWindow/Input Winter", "click Canvas/WarningWindow/Yes",
+            "show Canvas/ModelName", "show Canvas/PresetName", "click Canvas/Models", "show Canvas/ModelWindow", "click Canvas/ModelWindow/ModelList/1",
+            "show Canvas/ModelWindow", "show Canvas/ModelName", "show Canvas/PresetName", "click " + Row + "0/Palette", "click Canvas/PalletWindow/PalletListHead/0", "click Canvas/PalletWindow/PalletList/7",
+            "click Canvas/PalletWindow/PalletListButton/2", "show " + Row + "0/Palette", "click Canvas/Presets", "show Canvas/ModelWindow",
+            "click Canvas/ModelWindow/ModelList/AvatarModelIcon(Clone)", "show " + Row + "0", "click Canvas/Presets", "click Canvas/ModelWindow/Close", "show Canvas/ModelWindow");
+        Assert.Equal("Fox", Game.Get(output, "Canvas/WarningWindow/Input", "input")[0]);
+        Assert.Equal(new[] { "Vixen", "Wolf" }, Game.Get(output, "Canvas/ModelName", "text"));
+        Assert.Equal(new[] { "Winter", "Deffaut" }, Game.Get(output, "Canvas/PresetName", "text"));
+        Assert.Equal(new[] { "Select Model", "Select Preset" }, Game.Get(output, "Canvas/ModelWindow/Title", "text"));
+        Assert.Equal(new[] { "Vixen", "Wolf" }, new[] { 0, 1 }.Select(i => Game.Get(output, $"Canvas/ModelWindow/ModelList/{i}/Text", "text")[0]));
+        Assert.Equal("Deffaut", Game.Get(output, "Canvas/ModelWindow/ModelList/AvatarModelIcon(Clone)/Text", "text")[0]);
+        Assert.StartsWith("5x5:", Game.Get(output, "Canvas/ModelWindow/ModelList/AvatarModelIcon(Clone)/Palette", "sprite")[0]);
+        Assert.Equal(new[] { "Lipstick", "Chestnut" }, Game.Get(output, Row + "0/Palette/Text", "text"));
+        Assert.Equal(2, output.Split("\nCanvas/ModelWindow @").Length - 1);
+    }
+
+    [Fact]
+    public void PhotoIsSavedWithItsBackgroundTransparent()
+    {
+        var game = new Game();
+        game.Run("TestCarterRoom", "key P");
+        string photo = Directory.GetFiles(Path.Combine(game.Folder, "Assets_Photo"), "*.png").Single();
+        var texture = new UnityEngine.Texture2D(1, 1);
+        texture.LoadImage(File.ReadAllBytes(photo));
+        Assert.Equal((600, 600, "#00000000"), (texture.width, texture.height, texture.GetPixel(300, 300).ToString()));
+    }
+
+    [Fact]
+    public void EscapeAsksBeforeQuitting()
+    {
+        string output = new Game().Run("TestCarterRoom", "key Escape", "show Canvas/WarningWindow/Text", "click Canvas/WarningWindow/No",
+            "show Canvas/WarningWindow", "key Escape", "click Canvas/WarningWindow/Yes", "show Canvas/ModelName");
+        Assert.Equal("Are you sure you want to exit?", Game.Get(output, "Canvas/WarningWindow/Text", "text").Single());
+        Assert.DoesNotContain("Canvas/ModelName", output);
+        Assert.DoesNotContain("Canvas/WarningWindow ", output);
+    }
+}
