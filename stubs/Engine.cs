@@ -150,7 +150,7 @@ namespace UnityEngine
         {
             if (!t.gameObject.activeInHierarchy) return;
             var parts = new List<string> { path };
-            if (t.localPosition.x != 0 || t.localPosition.y != 0) parts.Add("@" + t.position);
+            if (t.localPosition.x != 0 || t.localPosition.y != 0) parts.Add(FormattableString.Invariant($"@({t.position.x:0.##},{t.position.y:0.##})"));
             parts.AddRange(t.gameObject.components.Select(c => c.Describe()).Where(d => d != null));
             Console.WriteLine(string.Join(" ", parts));
             for (int i = 0; i < t.childCount; i++)

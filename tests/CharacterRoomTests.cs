@@ -175,3 +175,31 @@ public class ModelWindowTests
         Assert.DoesNotContain("Canvas/WarningWindow ", output);
     }
 }
+
+public class SavedStateTests
+{
+    const string Row = "Canvas/AvatarLayerList/";
+
+    static string[] Create(string name) =>
+        new[] { "click Canvas/PalletWindow/PalletListButton/0", "type Canvas/WarningWindow/Input " + name, "click Canvas/WarningWindow/Yes" };
+
+    [Fact]
+    public void WhatWasSavedComesBackWhenTheProgramStartsAgain()
+    {
+        var game = new Game();
+        game.Run("TestCarterRoom", new[] { "click " + Row + "0/Palette" }.Concat(new[] { "P8", "P9", "P10", "P11" }.SelectMany(Create))
+            .Concat(new[] { "click " + Row + "0/AddColor", "click " + Row + "0/AddColor", "click " + Row + "0/AddColor", "click " + Row + "0/RemoveColor",
+            "click Canvas/WarningWindow/Yes", "click Canvas/PalletWindow/PalletListButton/4", "click Canvas/WarningWindow/Groups/1", "click Canvas/WarningWindow/Yes",
+            "click Canvas/RenameModel", "type Canvas/WarningWindow/Input Vixen", "click Canvas/WarningWindow/Yes",
+            "click Canvas/RenamePreset", "type Canvas/WarningWindow/Input Winter", "click Canvas/WarningWindow/Yes" }).ToArray());
+        string output = game.Run("TestCarterRoom", "show Canvas/ModelName", "show Canvas/PresetName", "show " + Row + "0", "click " + Row + "0/Palette",
+            "show Canvas/PalletWindow", "click Canvas/PalletWindow/PalletListHead/0", "show Canvas/PalletWindow/PalletList", "click Canvas/Presets", "show Canvas/ModelWindow/ModelList");
+        Assert.Equal(new[] { "Vixen", "Winter", "P11" }, new[] { "ModelName", "PresetName", "AvatarLayerList/0/Palette/Text" }.Select(p => Game.Get(output, "Canvas/" + p, "text")[0]));
+        Assert.EndsWith("/ 3", Game.Get(output, Row + "0/Count", "text")[0]);
+        Assert.Equal("#FFCC33FF", Game.Get(output, "Canvas/PalletWindow/PalletListHead/2", "color")[0]);
+        Assert.Equal(new[] { "Denim", "P11" }, new[] { 0, 1 }.Select(i => Game.Get(output, $"Canvas/PalletWindow/PalletList/{i}/Text", "text")[0]));
+        Assert.Equal("P10", Game.Get(output, "Canvas/PalletWindow/PalletList/10/Text", "text").Last());
+        Assert.Equal("Winter", Game.Get(output, "Canvas/ModelWindow/ModelList/AvatarModelIcon(Clone)/Text", "text")[0]);
+        Assert.StartsWith("100x100:", Game.Get(output, "Canvas/ModelWindow/ModelList/AvatarModelIcon(Clone)/Avatar", "sprite")[0]);
+    }
+}
