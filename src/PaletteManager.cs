@@ -165,9 +165,9 @@ public static class PaletteManager
 
         weight = 0;
 
-        selectLayer = 0;
-
         OpenModel(selectModel);
+
+        SwitchLayerUI(0);
     }
 
     /// <summary>

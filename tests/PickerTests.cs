@@ -36,8 +36,8 @@ public class PickerTests
     [Fact]
     public void LeavingThePickerWindowPutsThePalettesColourBack()
     {
-        string output = new Game().Run("TestCarterRoom", "click " + Row + "Strip", "enter Canvas/ColorSelector/Picker", "mouse 315 100",
-            "show " + Row + "Color", "exit Canvas/ColorSelector", "show Canvas", "show Fox/Model/Drawables/Skin_1");
+        string output = new Game().Run("TestCarterRoom", "click " + Row + "Palette", "click Canvas/PalletWindow/Close", "click " + Row + "Strip",
+            "enter Canvas/ColorSelector/Picker", "mouse 315 100", "show " + Row + "Color", "exit Canvas/ColorSelector", "show Canvas", "show Fox/Model/Drawables/Skin_1");
         int index = int.Parse(Game.Get(output, Row + "Count", "text")[0].Split('/')[0]) - 1;
         Assert.Equal(new[] { "#BFFF80FF", Skin[index] }, Game.Get(output, Row + "Color", "color"));
         Assert.Equal(Skin[index], Game.Get(output, "Fox/Model/Drawables/Skin_1", "color")[0]);
