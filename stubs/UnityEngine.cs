@@ -199,7 +199,6 @@ namespace UnityEngine
         public bool Equals(Vector3Int other) => this == other;
         public override bool Equals(object obj) => obj is Vector3Int v && this == v;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x}, {y}, {z})";
     }
 
     public struct Rect
@@ -272,8 +271,7 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get; private set; } = 1366;
-        public static int height { get; private set; } = 768;
-        public static void SetResolution(int w, int h, bool fullscreen, int refreshRate) { width = w; height = h; }
+        public static void SetResolution(int w, int h, bool fullscreen, int refreshRate) => width = w;
     }
 
     public static class Application
@@ -283,7 +281,7 @@ namespace UnityEngine
         public static void Quit() => Engine.Quit();
     }
 
-    public enum FilterMode { Point, Bilinear }
+    public enum FilterMode { Point }
     public enum TextureFormat { RGB24, RGBA32, ARGB32 }
 
     public class Texture : Object
