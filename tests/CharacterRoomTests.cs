@@ -10,10 +10,6 @@ public class CharacterRoomTests
 
     static string Room(Game game, params string[] commands) => game.Run("TestCarterRoom", commands);
 
-    /// <summary>Creates a palette named name from the palette window, for the row it was opened on.</summary>
-    static string[] Create(string name, string action = "0") =>
-        new[] { "click Canvas/PalletWindow/PalletListButton/" + action, "type Canvas/WarningWindow/Input " + name, "click Canvas/WarningWindow/Yes" };
-
     [Fact]
     public void ModelsStepWithWrapAndFromTheModelWindowAndStartOnTheirFirstRow()
     {
@@ -78,13 +74,10 @@ public class PaletteWindowTests
     const string Row = "Canvas/AvatarLayerList/";
     const string List = "Canvas/PalletWindow/PalletList/";
 
-    static string[] Create(string name, string action = "0") =>
-        new[] { "click Canvas/PalletWindow/PalletListButton/" + action, "type Canvas/WarningWindow/Input " + name, "click Canvas/WarningWindow/Yes" };
-
     [Fact]
     public void PaletteWindowOpensOnTheRowsPaletteFiltersByGroupPagesAndSelects()
     {
-        string[] creates = Enumerable.Range(8, 33).SelectMany(i => Create("P" + i)).ToArray();
+        string[] creates = Enumerable.Range(8, 33).SelectMany(i => Game.PaletteAction("P" + i)).ToArray();
         string output = new Game().Run("TestCarterRoom", new[] { "click " + Row + "2/Palette", "show Canvas/PalletWindow", "click Canvas/PalletWindow/Forward",
             "show Canvas/PalletWindow", "click Canvas/PalletWindow/PalletListHead/0", "show " + List + "7", "click " + List + "5", "show Canvas/PalletWindow/PalletList",
             "click Canvas/PalletWindow/PalletListHead/2" }
@@ -107,11 +100,11 @@ public class PaletteWindowTests
     public void PaletteActionsGoThroughTheWarningWindowAndAreSaved()
     {
         var game = new Game();
-        string output = game.Run("TestCarterRoom", new[] { "click " + Row + "0/Palette" }.Concat(Create("Blond"))
-            .Concat(new[] { "show Canvas/WarningWindow/Text" }).Concat(Create("Raven")).Concat(new[] { "show Canvas/WarningWindow", "show " + Row + "0", "show Fox/Model/Drawables/Hair_1",
-            "click " + Row + "0/RemoveColor", "show Canvas/WarningWindow", "show " + Row + "0/Count", "click " + List + "0" }).Concat(Create("Copper", "1"))
+        string output = game.Run("TestCarterRoom", new[] { "click " + Row + "0/Palette" }.Concat(Game.PaletteAction("Blond"))
+            .Concat(new[] { "show Canvas/WarningWindow/Text" }).Concat(Game.PaletteAction("Raven")).Concat(new[] { "show Canvas/WarningWindow", "show " + Row + "0", "show Fox/Model/Drawables/Hair_1",
+            "click " + Row + "0/RemoveColor", "show Canvas/WarningWindow", "show " + Row + "0/Count", "click " + List + "0" }).Concat(Game.PaletteAction("Copper", "1"))
             .Concat(new[] { "show " + Row + "0", "click " + List + "1", "click Canvas/PalletWindow/PalletListButton/2", "show " + Row + "0", "click " + Row + "0/Palette",
-            "click " + List + "2" }).Concat(Create("Crow", "3")).Concat(new[] { "show " + List + "2/Text", "click Canvas/PalletWindow/PalletListButton/4",
+            "click " + List + "2" }).Concat(Game.PaletteAction("Crow", "3")).Concat(new[] { "show " + List + "2/Text", "click Canvas/PalletWindow/PalletListButton/4",
             "show Canvas/WarningWindow/Groups/0", "click Canvas/WarningWindow/Groups/1", "click Canvas/WarningWindow/Yes", "show Canvas" }).ToArray());
         Assert.EndsWith("\nThis palette has already been created, please choose another name", Game.Get(output, "Canvas/WarningWindow/Text", "text")[0]);
         Assert.DoesNotContain("Canvas/WarningWindow ", output);
@@ -180,14 +173,11 @@ public class SavedStateTests
 {
     const string Row = "Canvas/AvatarLayerList/";
 
-    static string[] Create(string name) =>
-        new[] { "click Canvas/PalletWindow/PalletListButton/0", "type Canvas/WarningWindow/Input " + name, "click Canvas/WarningWindow/Yes" };
-
     [Fact]
     public void WhatWasSavedComesBackWhenTheProgramStartsAgain()
     {
         var game = new Game();
-        game.Run("TestCarterRoom", new[] { "click " + Row + "0/Palette" }.Concat(new[] { "P8", "P9", "P10", "P11" }.SelectMany(Create))
+        game.Run("TestCarterRoom", new[] { "click " + Row + "0/Palette" }.Concat(new[] { "P8", "P9", "P10", "P11" }.SelectMany(name => Game.PaletteAction(name)))
             .Concat(new[] { "click " + Row + "0/AddColor", "click " + Row + "0/AddColor", "click " + Row + "0/AddColor", "click " + Row + "0/RemoveColor",
             "click Canvas/WarningWindow/Yes", "click Canvas/PalletWindow/PalletListButton/4", "click Canvas/WarningWindow/Groups/1", "click Canvas/WarningWindow/Yes",
             "click Canvas/RenameModel", "type Canvas/WarningWindow/Input Vixen", "click Canvas/WarningWindow/Yes",

@@ -49,6 +49,10 @@ public class Game
         Regex.Matches(output, "^" + Regex.Escape(path) + " .*?" + attribute + "=(\"[^\"]*\"|\\S+)", RegexOptions.Multiline)
             .Select(m => m.Groups[1].Value.Trim('"')).ToArray();
 
+    /// <summary>The palette window's action (CreatePallete by default) confirmed with the name typed.</summary>
+    public static string[] PaletteAction(string name, string action = "0") =>
+        new[] { "click Canvas/PalletWindow/PalletListButton/" + action, "type Canvas/WarningWindow/Input " + name, "click Canvas/WarningWindow/Yes" };
+
     /// <summary>Runs the scene in this process, capturing what it prints.</summary>
     public static string InProcess(Action act)
     {
