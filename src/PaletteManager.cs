@@ -279,12 +279,7 @@ public static class PaletteManager
             if (id < 0) id = bodyFragments.Count - 1;
         }
 
-        if (SwitchLayerUI(id))
-        {
-            SelectPallete();
-
-            SelectPalleteColors();
-        }
+        SwitchLayerUI(id);
     }
 
     /// <summary>
@@ -734,12 +729,7 @@ public static class PaletteManager
 
     private static void OpenColorSelector(int i, Image image)
     {
-        if (SwitchLayerUI(i))
-        {
-            SelectPallete();
-
-            SelectPalleteColors();
-        }
+        SwitchLayerUI(i);
 
         // The picker receives every swatch sharing this color, so one edit updates them all.
         palleteUnit.OpenCase(selectColors, image.GetComponent<RectTransform>());

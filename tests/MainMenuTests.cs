@@ -36,22 +36,16 @@ public class MainMenuTests
     public void ExitButtonBeforeTheHandOverAndEscapeEndTheRun()
     {
         var game = new Game();
-        Game.InProcess(() =>
+        foreach (string command in new[] { "click Canvas/MainList/1", "key Escape" })
         {
-            StartMenu(game);
-            Engine.Command("click Canvas/MainList/1");
-            Engine.EndFrame();
-        });
-        Assert.False(Engine.Running);
-        Assert.Equal("MainMenu", Engine.Scene);
-
-        Game.InProcess(() =>
-        {
-            StartMenu(game);
-            Engine.Command("key Escape");
-            Engine.Frame();
-        });
-        Assert.False(Engine.Running);
-        Assert.Equal("MainMenu", Engine.Scene);
+            Game.InProcess(() =>
+            {
+                StartMenu(game);
+                Engine.Command(command);
+                Engine.Frame();
+            });
+            Assert.False(Engine.Running);
+            Assert.Equal("MainMenu", Engine.Scene);
+        }
     }
 }

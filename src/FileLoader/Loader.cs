@@ -187,6 +187,13 @@ namespace FileLoader
         }
 
 
+        /// <summary>
+        /// Files named by a number, such as 10.png, in the order of that number rather than of the
+        /// listing, which would put 10.png before 2.png.
+        /// </summary>
+        static string[] NumberedFiles(string path, string pattern) =>
+            Directory.GetFiles(path, pattern).OrderBy(f => int.Parse(Path.GetFileNameWithoutExtension(f))).ToArray();
+
         public static List<PaletteManager.PaletteCase> LoadPalletes()
         {
             List<DataL> temp2 = new List<DataL>();
@@ -195,7 +202,7 @@ namespace FileLoader
             OpenLocalization("Pallete", "Pallete");
             string path = GData.mainPath + "Data/Pallete/";
             // Files are named by GlobalId, so they are taken in the order of that number.
-            string[] files = Directory.GetFiles(path, "*.png").OrderBy(f => int.Parse(Path.GetFileNameWithoutExtension(f))).ToArray();
+            string[] files = NumberedFiles(path, "*.png");
             for (int i = 0; i < files.Length; i++)
             {
                 byte[] fileData = File.ReadAllBytes(files[i]);
@@ -291,7 +298,7 @@ namespace FileLoader
             data.Name = rootNode.Element("Word" + key)?.Value ?? key;
 
             rootNode = OpenLocalization("GData", key + "Preset");
-            var files = Directory.GetFiles(GData.mainPath + "Data/GModel/" + key + "/", "*.xml").OrderBy(f => int.Parse(Path.GetFileNameWithoutExtension(f))).ToArray();
+            var files = NumberedFiles(GData.mainPath + "Data/GModel/" + key + "/", "*.xml");
 
             // Each preset <index>.xml is paired with its portrait <index>.png, when one was taken.
             AvatarController.AvatarData.PresetModel[] Pre = new AvatarController.AvatarData.PresetModel[files.Length];
@@ -302,8 +309,9 @@ namespace FileLoader
                 var com2 = XDocument.Parse(File.ReadAllText(files[i])).Element("root");
                 Pre[i] = new AvatarController.AvatarData.PresetModel(rootNode.Element("Word" + Path.GetFileNameWithoutExtension(files[i]))?.Value ?? "Def", com2.Element("Data").Value.Split('_').Select(int.Parse).ToArray());
 
-                if (!File.Exists(Path.ChangeExtension(files[i], "png"))) continue;
-                var fileData = File.ReadAllBytes(Path.ChangeExtension(files[i], "png"));
+                string portrait = Path.ChangeExtension(files[i], "png");
+                if (!File.Exists(portrait)) continue;
+                var fileData = File.ReadAllBytes(portrait);
                 Texture2D tex2D = new Texture2D(1, 1); tex2D.filterMode = FilterMode.Point;
                 tex2D.LoadImage(fileData);
                 // The pivot is centred and the scale is 100 pixels per unit.
