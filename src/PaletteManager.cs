@@ -999,8 +999,9 @@ public static class PaletteManager
                 break;
         }
 
-        // Page count is Count / 40 + 1. For example, 40 palettes show 2 pages.
-        ui.pageText.text = $"{1 + palletLayer}/{sortPalettes.Count / palletMaxSize + 1}";
+        // Page count rounds up, and an empty list still has one page: 40 palettes show 1 page, 41
+        // show 2, and 0 give (0 - 1) / 40 + 1 = 1, since integer division rounds toward zero.
+        ui.pageText.text = $"{1 + palletLayer}/{(sortPalettes.Count - 1) / palletMaxSize + 1}";
 
         LoadPalletes();
     }

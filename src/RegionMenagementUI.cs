@@ -166,9 +166,9 @@ internal static class RegionMenagment
 
     static void OpenPage()
     {
-        // The total uses integer division plus one: 7 regions over 12 rows gives 7/12 = 0, so the
-        // text reads "1/1".
-        ui.RegionSheetText.text = $"{pageNum + 1}/{regions.Count / ui.RegionList.childCount + 1}";
+        // The total rounds up, with at least one page: 7 or 12 regions over 12 rows give
+        // (7 - 1) / 12 + 1 = 1, so the text reads "1/1", and 13 regions read "1/2".
+        ui.RegionSheetText.text = $"{pageNum + 1}/{(regions.Count - 1) / ui.RegionList.childCount + 1}";
         // i is the index of the first region on this page and j walks the rows. page is a new
         // local on each pass, so each listener opens its own region.
         for (int i = pageNum * ui.RegionList.childCount, j = 0; j < ui.RegionList.childCount; j++)

@@ -77,7 +77,9 @@ public class PaletteWindowTests
     [Fact]
     public void PaletteWindowOpensOnTheRowsPaletteFiltersByGroupPagesAndSelects()
     {
-        string[] creates = Enumerable.Range(8, 33).SelectMany(i => Game.PaletteAction("P" + i)).ToArray();
+        string[] creates = Enumerable.Range(8, 32).SelectMany(i => Game.PaletteAction("P" + i))
+            .Concat(new[] { "click Canvas/PalletWindow/PalletListHead/0", "click Canvas/PalletWindow/Forward", "show Canvas/PalletWindow/Page",
+            "click Canvas/PalletWindow/PalletListHead/2" }).Concat(Game.PaletteAction("P40")).ToArray();
         string output = new Game().Run("TestCarterRoom", new[] { "click " + Row + "2/Palette", "show Canvas/PalletWindow", "click Canvas/PalletWindow/Forward",
             "show Canvas/PalletWindow", "click Canvas/PalletWindow/PalletListHead/0", "show " + List + "7", "click " + List + "5", "show Canvas/PalletWindow/PalletList",
             "click Canvas/PalletWindow/PalletListHead/2" }
@@ -88,7 +90,7 @@ public class PaletteWindowTests
         Assert.Equal("#FFCC33FF", Game.Get(output, List + "0", "color")[0]);
         Assert.Equal("#FFCC33FF", Game.Get(output, "Canvas/PalletWindow/PalletListHead/2", "color")[0]);
         Assert.DoesNotContain(List + "1", output.Substring(0, output.IndexOf(List + "7")));
-        Assert.Equal(new[] { "1/1", "1/1", "2/2", "2/2", "1/2" }, Game.Get(output, "Canvas/PalletWindow/Page", "text"));
+        Assert.Equal(new[] { "1/1", "1/1", "1/1", "2/2", "2/2", "1/2" }, Game.Get(output, "Canvas/PalletWindow/Page", "text"));
         Assert.Equal("Lipstick", Game.Get(output, List + "7/Text", "text")[0]);
         Assert.Equal(new[] { "#CCCCCCFF", "#FFCC33FF" }, new[] { Game.Get(output, List + "4", "color").Last(), Game.Get(output, List + "5", "color").Last() });
         Assert.Equal("P40", Game.Get(output, List + "0/Text", "text").Last());
