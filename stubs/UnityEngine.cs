@@ -15,6 +15,9 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
+        /// <summary>Textures here are plain managed arrays, so nothing needs freeing.</summary>
+        public static void Destroy(Object obj) { }
+
         /// <summary>Copies the whole hierarchy with its components; references into it point at the copy.</summary>
         public static GameObject Instantiate(GameObject original)
         {

@@ -176,7 +176,8 @@ namespace FileLoader
             Region region = new Region(str, tiles.Find(x => x.Name == node.Element("BaseTile").Value), 20);
 
             path = GData.mainPath + "Region/" + str;
-            var RootLocalization = OpenLocalization(path, "Region");
+            // OpenLocalization adds the data root itself, so it takes the folder under Localization.
+            var RootLocalization = OpenLocalization("Region", "Region");
             region.NamePublic = LoadLocalization(str, RootLocalization);
             string[] files = Directory.GetFiles(path + "/Chunk/", "*.xml");
             Chunk[] chunks = new Chunk[files.Length];

@@ -91,6 +91,7 @@ namespace FileLoader
             texture.Apply();
 
             byte[] bytes = texture.EncodeToPNG();
+            Object.Destroy(texture);
 
             // The file is named by GlobalId, and loading orders palettes by that number.
             File.WriteAllBytes(path + $"{paletteCase.GlobalId}.png", bytes);
@@ -189,7 +190,7 @@ namespace FileLoader
 
             XElement rootNode = new XElement("root");
             rootNode.Add(new XElement("Name", region.Name));
-            rootNode.Add(new XElement("Position", region.Name));
+            rootNode.Add(new XElement("Position", SaveVector3(region.Position)));
             for (int i = 0; i < region.chunks.Count; i++) rootNode.Add(SaveChunk(region.chunks[i]));
             XDocument doc = new XDocument(rootNode);
             File.WriteAllText(GData.mainPath + "Region/" + region.Name + ".xml", doc.ToString());
