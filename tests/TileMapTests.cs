@@ -43,7 +43,7 @@ public class TileMapTests
 
     static Region Painted(string name, string unit, int[] area)
     {
-        var region = new Region(name, null, GeneralSys.ChunkSize) { Map = new[] { new GameObject(name).AddComponent<Tilemap>() } };
+        var region = new Region(name, null, GeneralSys.ChunkSize) { Map = new[] { new GameObject(name).AddComponent<Tilemap>(), new GameObject(name + "1").AddComponent<Tilemap>() } };
         region.Chanker(unit, area, 0, 0);
         return region;
     }
@@ -55,11 +55,15 @@ public class TileMapTests
         Region region = Painted("Cleared", "Well", new[] { 20, 2, 20, 2 });
         region.Chanker("Water", new[] { 18, 2, 21, 3 }, 0, 0);
         Chunk chunk = region.chunks[region.GetChunk(new Vector3Int(1, 0, 0))];
+        chunk.SetTile(new TileUnit { Id = 9, Name = "Bridge", Layer = 1, tile = GameDataSpace.GetUnit("Well").tile }, new[] { 2 }, 0);
         chunk.ClearTile(0, new[] { 23 });
         chunk.ClearTile(0, new[] { 2 });
-        Assert.Equal(new[] { "Water" }, chunk.GetUnits().Select(u => u.Unit.Name));
+        Assert.Equal(new[] { "Water", "Bridge" }, chunk.GetUnits().Select(u => u.Unit.Name));
         Assert.Equal(new[] { 3, 22 }, chunk.GetUnits()[0].GetPosition());
         Assert.Equal("Cleared cells=6 (18,2)=water (18,3)=water (19,2)=water (19,3)=water (20,3)=water (21,2)=water", Show("Cleared"));
+        chunk.ClearTile(1, new[] { 2 });
+        Assert.Equal(new[] { "Water" }, chunk.GetUnits().Select(u => u.Unit.Name));
+        Assert.Equal("Cleared1 cells=0", Show("Cleared1"));
     }
 
     [Fact]

@@ -207,13 +207,13 @@ public class Chunk
     {
         if(Units[i].GetPosition().Length==0)
         {
-            layer = Units[i].Unit.Layer;
             Units.RemoveAt(i);
-            // Removing unit i moves later units down one, so each layer index above i is
-            // decremented to keep pointing at the same unit.
-            for(int j = 0; j<Layer[layer].Position.Length;j++)
-            if(Layer[layer].Position[j] > i)
-            Layer[layer].Position[j]--;
+            // Removing unit i moves later units down one, so each index above i, in every layer
+            // since the layers share Units, is decremented to keep pointing at the same unit.
+            foreach(Layers l in Layer)
+            for(int j = 0; j<l.Position.Length;j++)
+            if(l.Position[j] > i)
+            l.Position[j]--;
             // Steps back so the entry that moved into slot i is checked too.
             i--;
         }

@@ -33,7 +33,7 @@ namespace General
         /// </summary>
         public void AddRecipe(string[] nameItem, int[] sizeItem, string[] nameGroup, int[] sizeGroup, string[] tool, int finalSize, int time, int id, int itemId)
         {
-            Recipe rec = null;
+            Recipe rec = new Recipe(itemId, id, new string[0], finalSize, 0);
             rec.Time = time;
             rec.FinalSize = finalSize;
             rec.Size = new int[sizeItem.Length + sizeGroup.Length];

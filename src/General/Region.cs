@@ -62,8 +62,8 @@ namespace General
             return false;
         }
         /// <summary>
-        /// Each chef raises WorkerMax by its LeaderShip. On removal the cap is rebuilt from a base
-        /// of 2 plus remaining chefs, which differs from the initial 3.
+        /// Each chef raises WorkerMax by its LeaderShip. On removal the cap is rebuilt from the
+        /// initial 3 plus the remaining chefs.
         /// </summary>
         public bool AddChef(Charter chart, bool add)
         {
@@ -83,7 +83,7 @@ namespace General
                 if(index!=-1)
                 {
                     Chefs.RemoveAt(index);
-                    WorkerMax = 2;
+                    WorkerMax = 3;
                     foreach(Charter chef in Chefs)
                     WorkerMax+=(chef.LeaderShip);
                     return true;

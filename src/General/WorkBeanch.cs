@@ -42,16 +42,19 @@ namespace General
             if (Lines.Count > 0)
             {
                 ProbuctLine l = Lines[0];
-                // Example: power 5 and PowerSizeOne 2 give size ceil(2.5)=3 and t = 5-6 = -1;
-                // PowerSizeLast then rises by 1, and t takes that new value.
-                int size= Mathf.CeilToInt(power / l.PowerSizeOne);
+                // Example: power 5 and PowerSizeOne 2 give size floor(2.5)=2 and t = 5-4 = 1, which
+                // is carried in PowerSizeLast; once that reaches PowerSizeOne it makes one more.
+                int size= Mathf.FloorToInt(power / l.PowerSizeOne);
                 float t = power - l.PowerSizeOne * size;
-                t = l.PowerSizeLast -= t;
-                if(t<=0) size++;
-                // The count made is capped at the line's remaining ProductionSize; only the
-                // smaller branch lowers ProductionSize.
+                t = l.PowerSizeLast += t;
+                if(t>=l.PowerSizeOne) { size++; l.PowerSizeLast -= l.PowerSizeOne; }
+                // The count made is capped at the line's remaining ProductionSize, which the count
+                // lowers, down to 0 when the line is done.
                 if(size>=l.ProductionSize)
+                {
                     CreateProduct(l.ProductionSize);                    
+                    l.ProductionSize = 0;
+                }
                 else
                 {
                     CreateProduct(size);
