@@ -78,7 +78,7 @@ public static class PaletteManager
     private static List<Image> selectPalletes = new List<Image>();
     private static List<int> selectColorsId = new List<int>();
     /// <summary>
-    /// Index into sortPalettes, not a GlobalId.
+    /// Index into sortPalettes, not a GlobalId, or -1 when the list shown lacks the selected palette.
     /// </summary>
     private static int selectPallet = 0;
     private static int palletTayp = 0;
@@ -1025,6 +1025,9 @@ public static class PaletteManager
 
         ui.PalletListHead.GetChild(tayp + 1).GetComponent<Image>().color = ui.Colors[2];
 
+        // The selection follows its palette into the new list.
+        PaletteCase selected = selectPallet == -1 ? null : sortPalettes?[selectPallet];
+
         if (tayp == -1)
         {
             // Shares the list rather than copying it, so palettes added to palettes also appear
@@ -1039,6 +1042,8 @@ public static class PaletteManager
                 if (paletteCase.Tayp == tayp)
                     sortPalettes.Add(paletteCase);
         }
+
+        selectPallet = sortPalettes.IndexOf(selected);
 
         SwitchPallete(-3);
     }
@@ -1214,9 +1219,12 @@ public static class PaletteManager
             AddListener(() => PreEdit("SwitchTaypPal", id));
     }
 
+    /// <summary>
+    /// Every action but CreatePallete works on the selected palette, so it waits for one.
+    /// </summary>
     private static void ButtonPallete(Button button, string str)
     {
-        button.onClick.AddListener(() => PreEdit(str, -1));
+        button.onClick.AddListener(() => { if (selectPallet != -1 || str == "CreatePallete") PreEdit(str, -1); });
     }
 
     /// <summary>
@@ -1232,8 +1240,9 @@ public static class PaletteManager
 
         PaletteCase paletteCase = null;
 
+        // A palette made under All (-1) joins the first group, since every palette has one.
         if (id == -1)
-            paletteCase = CreatePalette(name, palletTayp);
+            paletteCase = CreatePalette(name, palletTayp == -1 ? 0 : palletTayp);
         else if (id == -2)
         {
             int exitsId = palettes.FindIndex(p => p.Name == name);

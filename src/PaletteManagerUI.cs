@@ -201,6 +201,10 @@ public class PaletteManagerUI : MonoBehaviour
         Rect rec = new Rect(0, 0, width, height);
         texture.ReadPixels(rec, 0, 0);
         texture.Apply();
+        // The camera and the read let go of the temporary texture, which is then released.
+        captureCamera.targetTexture = null;
+        RenderTexture.active = null;
+        RenderTexture.ReleaseTemporary(renderTexture);
 
         for (int y = 0; y < height; y++)
         {
@@ -219,8 +223,8 @@ public class PaletteManagerUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Same capture steps as Photo, at 100x100 from captureCameraMini. The background is kept and
-    /// nothing is saved.
+    /// Same capture steps as Photo, at 100x100 from captureCameraMini, releasing the temporary
+    /// texture the same way. The background is kept and nothing is saved.
     /// </summary>
     public Sprite PhotoAvatar()
     {
@@ -238,6 +242,9 @@ public class PaletteManagerUI : MonoBehaviour
         Rect rec = new Rect(0, 0, width, height);
         texture.ReadPixels(rec, 0, 0);
         texture.Apply();
+        captureCameraMini.targetTexture = null;
+        RenderTexture.active = null;
+        RenderTexture.ReleaseTemporary(renderTexture);
 
         return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
     }

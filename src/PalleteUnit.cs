@@ -76,8 +76,10 @@ public class PalleteUnit : MonoBehaviour,IPointerEnterHandler,IPointerExitHandle
                 colorSelector.SetPixel(x, y, color);
             }
         }
-        // The sprite shares colorSelector, so the Apply that follows still shows up in it.
-        PalliteS.sprite = Sprite.Create(colorSelector, new Rect(0, 0, colorSelector.width, colorSelector.height), new Vector2(0.5f, 0.5f));
+        // The sprite shares colorSelector, so it is made once and the Apply that follows still
+        // shows up in it.
+        if (PalliteS.sprite == null || PalliteS.sprite.texture != colorSelector)
+            PalliteS.sprite = Sprite.Create(colorSelector, new Rect(0, 0, colorSelector.width, colorSelector.height), new Vector2(0.5f, 0.5f));
         colorSelector.Apply();
     }
 

@@ -145,7 +145,8 @@ internal static class RegionMenagment
 
     static void OpenCharter(int id, bool chef)
     {
-        // id is the slot index as it is, with no pageWorker offset added.
+        // id is the slot index; a worker slot adds the first index of the worker page shown.
+        if (!chef) id += pageWorker * ui.WorkerList.childCount;
         List<Charter> list = chef ? regions[selectRegion].Chefs : regions[selectRegion].Worker;
         Debug.Log($"{id} {list.Count}");
         Charter charter = list[id];
@@ -273,6 +274,7 @@ internal static class RegionMenagment
         ui.RegionWindow.SetActive(true);
 
         selectRegion = id;
+        pageWorker = 0;
         General.Region region = regions[id];
         ui.RegionWorkerText.text = $"Region: {region.NamePublic}";
         ui.ChefWorkerText.text = $"Chef:{region.Chefs.Count}/{region.ChefMax}";

@@ -16,9 +16,3 @@ public class SpriteData : MonoBehaviour
     }
     
 }
-[CreateAssetMenu(fileName = "SpriteTile", menuName = "ScriptableObjects/SpriteTile", order = 1)]
-public class TileDataUnit: ScriptableObject
-{
-    public string Name;
-    public UnityEngine.Tilemaps.Tile TileU;
-}

@@ -300,6 +300,8 @@ namespace UnityEngine
         public int depth;
         public static RenderTexture active;
         public static RenderTexture GetTemporary(int w, int h) { var t = new RenderTexture(); t.Resize(w, h); return t; }
+        /// <summary>No pool is kept, so a released texture is simply dropped.</summary>
+        public static void ReleaseTemporary(RenderTexture t) { }
     }
 
     public class Texture2D : Texture

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class CharacterRoomTests
@@ -123,6 +124,20 @@ public class PaletteWindowTests
         Assert.Contains("<Data>1_1_2_3_4_6_7</Data>", File.ReadAllText(Path.Combine(game.Data, "Data/GModel/Fox/0.xml")));
         Assert.Equal("#452414FF", Game.Pixel(Path.Combine(game.Data, "Data/Pallete/9.png"), 0).ToString());
     }
+
+    [Fact]
+    public void GroupTabsKeepTheSelectedPaletteAndAPaletteMadeUnderAllJoinsTheFirstGroup()
+    {
+        var game = new Game();
+        string output = game.Run("TestCarterRoom", new[] { "click " + Row + "2/Palette", "click Canvas/PalletWindow/PalletListHead/0", "show " + List + "2",
+            "click Canvas/PalletWindow/PalletListButton/2", "click " + Row + "0/Palette", "click " + List + "1", "click Canvas/PalletWindow/PalletListHead/2",
+            "click Canvas/PalletWindow/PalletListButton/2", "show " + Row + "0/Palette", "show " + Row + "2/Palette", "click Canvas/PalletWindow/PalletListHead/0" }
+            .Concat(Game.PaletteAction("Ash")).Concat(new[] { "click Canvas/PalletWindow/PalletListButton/4", "show Canvas/WarningWindow/Groups/0" }).ToArray());
+        Assert.Equal("#FFCC33FF", Game.Get(output, List + "2", "color")[0]);
+        Assert.Equal(new[] { "Chestnut", "Denim" }, new[] { 0, 2 }.Select(i => Game.Get(output, Row + i + "/Palette/Text", "text")[0]));
+        Assert.Equal("#FFCC33FF", Game.Get(output, "Canvas/WarningWindow/Groups/0", "color")[0]);
+        Assert.Contains("<Data>0_0_1_2_3_4_5_6_0</Data>", File.ReadAllText(Path.Combine(game.Data, "Data/Pallete.xml")));
+    }
 }
 
 public class ModelWindowTests
@@ -150,10 +165,20 @@ public class ModelWindowTests
     }
 
     [Fact]
-    public void PhotoIsSavedWithItsBackgroundTransparent()
+    public void PhotoIsSavedWithItsBackgroundTransparentAndTheCameraLetsGoOfItsTexture()
     {
         var game = new Game();
-        game.Run("TestCarterRoom", "key P");
+        string folder = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(game.Folder);
+        try
+        {
+            FileLoader.GData.mainPath = game.Data + "/";
+            Program.Register();
+            Game.InProcess(() => { Engine.Load("TestCarterRoom"); Engine.Frame(); Engine.Command("key P"); Engine.Frame(); });
+        }
+        finally { Directory.SetCurrentDirectory(folder); }
+        Assert.Null(Engine.Find("CaptureCamera").GetComponent<Camera>().targetTexture);
+        Assert.Null(RenderTexture.active);
         string photo = Directory.GetFiles(Path.Combine(game.Folder, "Assets_Photo"), "*.png").Single();
         var texture = new UnityEngine.Texture2D(1, 1);
         texture.LoadImage(File.ReadAllBytes(photo));
