@@ -887,9 +887,7 @@ public static class PaletteManager
 
     private static void SaveLocalization(string str, string id, string path, string key)
     {
-        string[] str2 = new string[1] { str };
-        string[] id2 = new string[1] { id };
-        SaveLocalization(str2, id2, path, key);
+        SaveLocalization(new[] { str }, new[] { id }, path, key);
     }
 
     /// <summary>

@@ -160,7 +160,7 @@ internal static class RegionMenagment
             GameObject go = ui.CreateObject("Text", ui.MapScrean);
             // Map units are scaled by 5 and offset from the map's position, so (0,50,0) lands 250
             // units above MapScrean.
-            go.transform.position = (Vector3)(region.Position * 5) + ui.MapScrean.position;
+            go.transform.position = region.Position * 5 + ui.MapScrean.position;
             go.GetComponent<TextMeshProUGUI>().text = region.NamePublic;
         }
     }

@@ -32,8 +32,7 @@ public class SliderArea : MonoBehaviour {
         // A handle at (50,25) in a 100x50 area gives (0.5,0.5).
         x = Handle.localPosition.x / Width;
         y = Handle.localPosition.y / Height;
-        Vector2 tResult = new Vector2(x, y);
-        return tResult;
+        return new Vector2(x, y);
     }
 
     private System.Collections.IEnumerator Drag()

@@ -171,9 +171,9 @@ namespace FileLoader
         {
             string path = GData.mainPath + "Data/Region/" + str + ".xml";
             var node = XDocument.Parse(File.ReadAllText(path)).Element("root");
-            // The region size is fixed at 20 here. An unknown BaseTile name gives a null base
-            // tile.
-            Region region = new Region(str, tiles.Find(x => x.Name == node.Element("BaseTile").Value), 20);
+            // The region takes the chunk size as its size. An unknown BaseTile name gives a null
+            // base tile.
+            Region region = new Region(str, tiles.Find(x => x.Name == node.Element("BaseTile").Value), GeneralSys.ChunkSize);
 
             path = GData.mainPath + "Region/" + str;
             // OpenLocalization adds the data root itself, so it takes the folder under Localization.

@@ -99,14 +99,14 @@ namespace FileLoader
 
         public static void SavePhoto(Texture2D tex)
         {
-            string newPath = (Application.dataPath + "_Photo/");
+            string newPath = Application.dataPath + "_Photo/";
             if (!Directory.Exists(newPath))
                 Directory.CreateDirectory(newPath);
             byte[] bytes = tex.EncodeToPNG();
-            System.DateTime data = System.DateTime.Now;
+            System.DateTime date = System.DateTime.Now;
             // Names have one-second resolution, so two shots in the same second overwrite each
             // other.
-            string name = (data.ToString("yyyy_MM_dd_HH_mm_ss"));
+            string name = date.ToString("yyyy_MM_dd_HH_mm_ss");
             File.WriteAllBytes(newPath + name + ".png", bytes);
         }
         public static void SavePhoto(Texture2D tex, string localPath, string key)

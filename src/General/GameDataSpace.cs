@@ -7,7 +7,6 @@
  * teleport link on that side.
  */
 using System.Collections.Generic;
-using System.Security.Cryptography;
 using UnityEngine;
 namespace General
 {
@@ -67,7 +66,7 @@ namespace General
         }
         public void simpleUpDate(int num)
         {
-            int a = 0, b = 0;
+            int b = 0;
             Vector3Int v = point + transor[num];
             // Checks x and y against region.LocalSize; for example, with LocalSize 20 and point
             // (19,4), step 2 gives v (20,4), which fails the test.

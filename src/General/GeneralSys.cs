@@ -5,9 +5,7 @@
  * The region it builds is kept in gRegion, and SetUnit paints rectangles onto it, so SetUnit has
  * to run after Start.
  */
-using General;
 using System.Collections.Generic;
-using System.Drawing;
 using UnityEngine;
 
 namespace General
@@ -56,7 +54,6 @@ namespace General
             GlobalStorage = new Storage();
             Map = imageList.Map;
             FileLoader.Loader.ConnectImage(imageList);
-            bool AUA = false;
             GameDataSpace.SetUnits(FileLoader.Loader.LoadUnits());
             TestRegion();
         }
