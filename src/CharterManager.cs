@@ -39,13 +39,13 @@ public class Charter
     {
         Name = name;
         Id = id;
-        int[] int_traits = new int[traits.Length];
-        for (int i = 0; i < int_traits.Length; i++) int_traits[i] = CharterManager.GetTraitId(traits[i]);
-        Traits = new List<int>(int_traits);
+        int[] ids = new int[traits.Length];
+        for (int i = 0; i < ids.Length; i++) ids[i] = CharterManager.GetTraitId(traits[i]);
+        Traits = new List<int>(ids);
 
-        int_traits = new int[skills.Length];
-        for (int i = 0; i < int_traits.Length; i++) int_traits[i] = CharterManager.GetSkillId(skills[i]);
-        Skills = new List<int>(int_traits);
+        ids = new int[skills.Length];
+        for (int i = 0; i < ids.Length; i++) ids[i] = CharterManager.GetSkillId(skills[i]);
+        Skills = new List<int>(ids);
     }
 
     public Charter(string name, int id, int[] traits, int[] skills)
@@ -105,15 +105,15 @@ internal static class CharterManager
         // Each name's position is the id stored in Charter.Skills, so reordering these names
         // changes what the stored ids mean. Calling SetTest twice appends duplicates, but
         // FindIndex returns the first match, so the ids stay the same.
-        string[] names = {"Leadership","Готовка","Strength","Фермерство","Горное дело","Трудолюбие","Переноска","Рыбалка" };
-        for (int i = 0; i < names.Length; i++) Skills.Add(new Skill(names[i]));
+        string[] skillNames = {"Leadership","Готовка","Strength","Фермерство","Горное дело","Трудолюбие","Переноска","Рыбалка" };
+        for (int i = 0; i < skillNames.Length; i++) Skills.Add(new Skill(skillNames[i]));
     
 
-        string[] names1 = { "Ленивый", "Трудолюбивый", "Властный", "Озорной", "Обжора" };
-        CharTayp = new List<string>(names1);
+        string[] charTaypNames = { "Ленивый", "Трудолюбивый", "Властный", "Озорной", "Обжора" };
+        CharTayp = new List<string>(charTaypNames);
 
-        string[] names2 = { "Сильный", "Ловкий", "Бытсрый", "Понимающий" };
-        for (int i = 0; i < names2.Length; i++) Traitss.Add(new Traits(names2[i]));
+        string[] traitNames = { "Сильный", "Ловкий", "Бытсрый", "Понимающий" };
+        for (int i = 0; i < traitNames.Length; i++) Traitss.Add(new Traits(traitNames[i]));
     }
 
     /// <summary>

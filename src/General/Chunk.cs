@@ -228,24 +228,24 @@ public class Chunk
         if(tileUnit == null)
          return;
 
-        int idit = Units.FindIndex(x => x.Unit.Id == tileUnit.Id);
-        if(idit==-1)
+        int unitIndex = Units.FindIndex(x => x.Unit.Id == tileUnit.Id);
+        if(unitIndex==-1)
         {
-            idit = Units.Count;
+            unitIndex = Units.Count;
             Units.Add(new ChunkCase(tileUnit));
         }
              
         int layer = tileUnit.Layer;
-        ChunkCase ch = Units[idit];
+        ChunkCase ch = Units[unitIndex];
         foreach(int j in cell)
         {
-            int temp = Layer[layer].Position[j];
-            if(temp!=idit)
+            int held = Layer[layer].Position[j];
+            if(held!=unitIndex)
             {
-                if(temp!=-1)
-                Units[temp].Remove(j);
+                if(held!=-1)
+                Units[held].Remove(j);
                 ch.Add(j,stage);
-                Layer[layer].Position[j] = idit;
+                Layer[layer].Position[j] = unitIndex;
             }
             else
             {
@@ -267,14 +267,14 @@ public class Chunk
             return new Vector3Int(id/region.LocalSize+Position.x*region.LocalSize,id%region.LocalSize+Position.y*region.LocalSize,0);
             
     }
-    private void ReDraw(int layer, UnityEngine.Tilemaps.Tile tileUnit)
+    private void ReDraw(int layer, UnityEngine.Tilemaps.Tile tile)
     {
-        ReDraw(layer,Layer[layer].Position,tileUnit);
+        ReDraw(layer,Layer[layer].Position,tile);
     }
-    private void ReDraw(int layer, int[] pos, UnityEngine.Tilemaps.Tile tileUnit)
+    private void ReDraw(int layer, int[] pos, UnityEngine.Tilemaps.Tile tile)
     {
         for(int i = 0; i<pos.Length;i++)
-        region.Map[layer].SetTile(GetVector(pos[i]), tileUnit);
+        region.Map[layer].SetTile(GetVector(pos[i]), tile);
         Debug.Log("Метод отрисовки тайлов");
     }
 

@@ -48,7 +48,7 @@ namespace General
     {
         public Vector3 GlobalVector;
         public Vector3Int point;
-        Vector3Int[] transor;
+        Vector3Int[] steps;
         public Region region;
         public Chunk chunk;
         int speed;
@@ -58,23 +58,23 @@ namespace General
             point = new Vector3Int(0, 0, 0);
             // The index passed to simpleUpDate picks the step: 0 is -x, 1 is -y, 2 is +x and 3 is
             // +y.
-            transor = new Vector3Int[4];
-            transor[0] = new Vector3Int(-1, 0, 0);
-            transor[1] = new Vector3Int(0, -1, 0);
-            transor[2] = new Vector3Int(1, 0, 0);
-            transor[3] = new Vector3Int(0, 1, 0);
+            steps = new Vector3Int[4];
+            steps[0] = new Vector3Int(-1, 0, 0);
+            steps[1] = new Vector3Int(0, -1, 0);
+            steps[2] = new Vector3Int(1, 0, 0);
+            steps[3] = new Vector3Int(0, 1, 0);
         }
         public void simpleUpDate(int num)
         {
             int b = 0;
-            Vector3Int v = point + transor[num];
+            Vector3Int v = point + steps[num];
             // Checks x and y against region.LocalSize; for example, with LocalSize 20 and point
             // (19,4), step 2 gives v (20,4), which fails the test.
             if (!(v[1] >= 0 && v[1] < region.LocalSize && v[0] >= 0 && v[0] < region.LocalSize))
             {
                 // GetChunk returns -1 when no chunk lies at the neighbouring position, and the
                 // code then tries teleport links instead.
-                b = region.GetChunk(chunk.Position + transor[num]);
+                b = region.GetChunk(chunk.Position + steps[num]);
                 if (b == -1)
                 {
                     if (chunk.TpLinks.Count > 0)
@@ -83,7 +83,7 @@ namespace General
                         // the move is dropped.
                         b = chunk.TpLinks.FindIndex(x => x.Side == num);
                         if (b == -1) return;
-                        point = TestP(v);
+                        point = ToFarSide(v);
                         region = chunk.TpLinks[b].Name;
                         chunk = chunk.TpLinks[b].Chunks;
                     }
@@ -91,7 +91,7 @@ namespace General
                 }
                 else
                 {
-                    point = TestP(v);
+                    point = ToFarSide(v);
                     chunk = region.chunks[b];
                 }
             }
@@ -101,7 +101,7 @@ namespace General
             }
             // Takes the coordinate that the step crossed to the far side: 0 and 2 set x to
             // LocalSize-1 and 0, while 1 and 3 set y to LocalSize-1 and 0.
-            Vector3Int TestP(Vector3Int v)
+            Vector3Int ToFarSide(Vector3Int v)
             {
                 switch (num)
                 {

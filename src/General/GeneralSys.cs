@@ -21,16 +21,16 @@ namespace General
         private static Region gRegion;
         private static UnityEngine.Tilemaps.Tilemap[] Map;
         /// <summary>
-        /// Builds a TileUnit and takes its tile from the sprite entry whose Name equals sprit.
+        /// Builds a TileUnit and takes its tile from the sprite entry whose Name equals sprite.
         /// </summary>
-        static TileUnit RT(string name, string sprit, string tayp, int layer, ref SpriteData a)
+        static TileUnit CreateTileUnit(string name, string sprite, string tayp, int layer, ref SpriteData a)
         {
             TileUnit TU = new TileUnit();
             TU.Name = name;
             TU.Layer = layer;
-            TU.TileName = sprit;
+            TU.TileName = sprite;
             TU.Tayp = tayp;
-            TU.tile = a.units.Find(x => x.Name == sprit).TileU;
+            TU.tile = a.units.Find(x => x.Name == sprite).TileU;
             return TU;
         }
         /// <summary>

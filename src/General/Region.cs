@@ -104,15 +104,15 @@ namespace General
             int[] chunks = new int[4];
             for(int i = 0; i < v.Length;i++)
                 chunks[i] = Mathf.FloorToInt(1f*v[i]/LocalSize);
-            int[] dang = new int[4];
+            int[] part = new int[4];
             for(int x = chunks[0]; x<= chunks[2];x++)
             for(int y = chunks[1];y<=chunks[3];y++)
             {
-                dang[0] = x==chunks[0]?v[0]-x*LocalSize:0;
-                dang[2] = x==chunks[2]?v[2]-x*LocalSize+1:LocalSize;
-                dang[1] = y==chunks[1]?v[1]-y*LocalSize:0;
-                dang[3] = y==chunks[3]?v[3]-y*LocalSize+1:LocalSize;
-                AddChunker(ConverterVol(dang),new Vector3Int(x,y,0),unit,stage);
+                part[0] = x==chunks[0]?v[0]-x*LocalSize:0;
+                part[2] = x==chunks[2]?v[2]-x*LocalSize+1:LocalSize;
+                part[1] = y==chunks[1]?v[1]-y*LocalSize:0;
+                part[3] = y==chunks[3]?v[3]-y*LocalSize+1:LocalSize;
+                AddChunker(ConverterVol(part),new Vector3Int(x,y,0),unit,stage);
 
             }
         }
@@ -138,14 +138,14 @@ namespace General
         /// </summary>
         private void AddChunker(int[] num, Vector3Int vec, TileUnit tileUnit, int stage)
         {
-            Chunk temp = chunks.Find(x => x.Position == vec);
-            if(temp == null)
+            Chunk chunk = chunks.Find(x => x.Position == vec);
+            if(chunk == null)
             {
                 
-                temp =  new Chunk(vec,this);
-                chunks.Add(temp);
+                chunk =  new Chunk(vec,this);
+                chunks.Add(chunk);
             }
-            temp.SetTile(tileUnit,num,stage);
+            chunk.SetTile(tileUnit,num,stage);
         }
     }
 }
