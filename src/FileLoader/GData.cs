@@ -25,15 +25,15 @@ internal static class GData
     {
         // Flag files are named with a hyphen, and the text of the file's own name after the first
         // hyphen, less the extension, is taken as the language key: Flag-Eng.png gives Eng. A name
-        // with no hyphen throws on langs2[1].
+        // with no hyphen throws on parts[1].
         string[] usedLangs = Directory.GetFiles(mainPath+"Localization/","*.png");
         langsFlag = new Sprite[usedLangs.Length];
         string[] str = new string[usedLangs.Length];
         for(int i = 0;i<usedLangs.Length;i++)
         {
             Debug.Log(usedLangs[i]);
-            string[] langs2 = Path.GetFileNameWithoutExtension(usedLangs[i]).Split('-');
-            str[i] = langs2[1];
+            string[] parts = Path.GetFileNameWithoutExtension(usedLangs[i]).Split('-');
+            str[i] = parts[1];
             byte[] fileData = File.ReadAllBytes(usedLangs[i]);
             // LoadImage resizes the 1x1 placeholder to the image size. Point filtering keeps small
             // flags sharp when scaled.

@@ -26,7 +26,7 @@ namespace FileLoader
         /// Parses "x_y_z" into a vector, for example "3_-1_0" gives (3, -1, 0). Fewer than three
         /// parts throws, and a non-number fails in int.Parse.
         /// </summary>
-        static Vector3Int ConverVecor3(string str)
+        static Vector3Int ConvertVector3(string str)
         {
             var com = str.Split('_').Select(int.Parse).ToList();
             return new Vector3Int(com[0], com[1], com[2]);
@@ -129,10 +129,10 @@ namespace FileLoader
         {
             var RootChunk = XDocument.Parse(str).Element("root");
 
-            Chunk vs = new Chunk(ConverVecor3(RootChunk.Element("Position").Value), region);
+            Chunk chunk = new Chunk(ConvertVector3(RootChunk.Element("Position").Value), region);
             str = RootChunk.Element("BaseTile").Value;
             // The literal "null" means the chunk uses the region's base tile.
-            vs.BaseTile = str == "null" ? region.BaseTile : tiles.Find(x => x.Name == str);
+            chunk.BaseTile = str == "null" ? region.BaseTile : tiles.Find(x => x.Name == str);
 
             int i = 0;
             var t = RootChunk.Element("Tile").Value.Split('_');
@@ -144,8 +144,8 @@ namespace FileLoader
 
             // There are always four layers. A layer with no saved element stays at its default
             // size of LocalSize squared.
-            vs.Layer = new Chunk.Layers[4];
-            for (int i2 = 0; i2 < vs.Layer.Length; i2++)
+            chunk.Layer = new Chunk.Layers[4];
+            for (int i2 = 0; i2 < chunk.Layer.Length; i2++)
             {
                 Chunk.Layers LayerC = new Chunk.Layers(region.LocalSize * region.LocalSize);
                 if (RootChunk.Element($"Layer{i2}") != null)
@@ -162,10 +162,10 @@ namespace FileLoader
                         chunkUnits[LayerC.Position[i]].Add(i, LayerC.StagesId[i]);
                     }
                 }
-                vs.Layer[i2] = LayerC;
+                chunk.Layer[i2] = LayerC;
             }
-            vs.SetUnits(chunkUnits);
-            return vs;
+            chunk.SetUnits(chunkUnits);
+            return chunk;
         }
         public static Region LoadRegion(string str)
         {
@@ -197,7 +197,7 @@ namespace FileLoader
 
         public static List<PaletteManager.PaletteCase> LoadPalletes()
         {
-            List<DataL> temp2 = new List<DataL>();
+            List<DataL> words = new List<DataL>();
             List<PaletteManager.PaletteCase> palletes = new List<PaletteManager.PaletteCase>();
 
             OpenLocalization("Pallete", "Pallete");
@@ -211,27 +211,27 @@ namespace FileLoader
                 tex2D.filterMode = FilterMode.Point;
                 tex2D.LoadImage(fileData);
 
-                // The Tayp count in Pallete.xml must cover every PNG, or com[i] throws.
+                // The Tayp count in Pallete.xml must cover every PNG, or tayps[i] throws.
                 var pall = new PaletteManager.PaletteCase("Text" + i.ToString(), palletes.Count);
-                Color[] cloor = new Color[tex2D.width];
+                Color[] colors = new Color[tex2D.width];
                 // Only the bottom row of pixels is read, one colour per column.
-                for (int c = 0; c < tex2D.width; c++) cloor[c] = tex2D.GetPixel(c, 0);
-                pall.Colors = new List<Color>(cloor);
+                for (int c = 0; c < tex2D.width; c++) colors[c] = tex2D.GetPixel(c, 0);
+                pall.Colors = new List<Color>(colors);
                 pall.TileList();
                 // The key is the file index as text, so the localized name is looked up as "Word"
                 // + index.
-                temp2.Add(new DataL("Pallete", i, i.ToString()));
+                words.Add(new DataL("Pallete", i, i.ToString()));
                 palletes.Add(pall);
             }
 
             path = GData.mainPath + "Data/Pallete.xml";
-            var com = XDocument.Parse(File.ReadAllText(path)).Element("root").Element("Data").Value.Split("_");
-            for (int i = 0; i < palletes.Count; i++) palletes[i].Tayp = int.Parse(com[i]);
+            var tayps = XDocument.Parse(File.ReadAllText(path)).Element("root").Element("Data").Value.Split("_");
+            for (int i = 0; i < palletes.Count; i++) palletes[i].Tayp = int.Parse(tayps[i]);
 
-            LoadLocalizationData(temp2, "Pallete");
+            LoadLocalizationData(words, "Pallete");
             for (int i = 0; i < palletes.Count; i++)
             {
-                palletes[i].Name = temp2[i].Names[0];
+                palletes[i].Name = words[i].Names[0];
             }
             return palletes;
         }
@@ -273,27 +273,27 @@ namespace FileLoader
             var rootNode = OpenLocalization("GData", "GModel");
             for (int i = 0; i < body.Length; i++)
             {
-                var str = new AvatarController.AvatarData();
+                var model = new AvatarController.AvatarData();
                 // Without a saved model, a single default preset is built that maps each layer to
                 // its own index, for example 0, 1, 2 for three layers.
-                if (!LoadModelGlobal(str, body[i].name, rootNode))
+                if (!LoadModelGlobal(model, body[i].name, rootNode))
                 {
-                    str.Name = body[i].name;
-                    var com = new AvatarController.AvatarBody(body[i], i, str);
-                    str.Presets = new List<AvatarController.AvatarData.PresetModel>();
-                    var pre = new AvatarController.AvatarData.PresetModel("Deffaut", new int[com.GetLayers().Count]);
-                    for (int o = 0; o < pre.vector2s.Length; o++) pre.vector2s[o] = o;
-                    str.Presets.Add(pre);
+                    model.Name = body[i].name;
+                    var avatarBody = new AvatarController.AvatarBody(body[i], i, model);
+                    model.Presets = new List<AvatarController.AvatarData.PresetModel>();
+                    var preset = new AvatarController.AvatarData.PresetModel("Deffaut", new int[avatarBody.GetLayers().Count]);
+                    for (int o = 0; o < preset.vector2s.Length; o++) preset.vector2s[o] = o;
+                    model.Presets.Add(preset);
                 }
-                data[i] = str;
+                data[i] = model;
             }
             return data;
         }
         public static bool LoadModelGlobal(AvatarController.AvatarData data, string key, XElement rootNode)
         {
-            string str = GData.mainPath + "Data/GModel/" + key + ".xml";
-            if (!File.Exists(str)) return false;
-            var RootNode = XDocument.Parse(File.ReadAllText(str)).Element("root");
+            string path = GData.mainPath + "Data/GModel/" + key + ".xml";
+            if (!File.Exists(path)) return false;
+            var RootNode = XDocument.Parse(File.ReadAllText(path)).Element("root");
 
             // A model or preset that was never renamed keeps its key, or "Def", as its name.
             data.Name = rootNode.Element("Word" + key)?.Value ?? key;
@@ -302,13 +302,13 @@ namespace FileLoader
             var files = NumberedFiles(GData.mainPath + "Data/GModel/" + key + "/", "*.xml");
 
             // Each preset <index>.xml is paired with its portrait <index>.png, when one was taken.
-            AvatarController.AvatarData.PresetModel[] Pre = new AvatarController.AvatarData.PresetModel[files.Length];
+            AvatarController.AvatarData.PresetModel[] presets = new AvatarController.AvatarData.PresetModel[files.Length];
 
 
             for (int i = 0; i < files.Length; i++)
             {
-                var com2 = XDocument.Parse(File.ReadAllText(files[i])).Element("root");
-                Pre[i] = new AvatarController.AvatarData.PresetModel(rootNode.Element("Word" + Path.GetFileNameWithoutExtension(files[i]))?.Value ?? "Def", com2.Element("Data").Value.Split('_').Select(int.Parse).ToArray());
+                var presetNode = XDocument.Parse(File.ReadAllText(files[i])).Element("root");
+                presets[i] = new AvatarController.AvatarData.PresetModel(rootNode.Element("Word" + Path.GetFileNameWithoutExtension(files[i]))?.Value ?? "Def", presetNode.Element("Data").Value.Split('_').Select(int.Parse).ToArray());
 
                 string portrait = Path.ChangeExtension(files[i], "png");
                 if (!File.Exists(portrait)) continue;
@@ -316,9 +316,9 @@ namespace FileLoader
                 Texture2D tex2D = new Texture2D(1, 1); tex2D.filterMode = FilterMode.Point;
                 tex2D.LoadImage(fileData);
                 // The pivot is centred and the scale is 100 pixels per unit.
-                Pre[i].Avatar = Sprite.Create(tex2D, new Rect(0.0f, 0.0f, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f), 100.0f);
+                presets[i].Avatar = Sprite.Create(tex2D, new Rect(0.0f, 0.0f, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f), 100.0f);
             }
-            data.Presets = new List<AvatarController.AvatarData.PresetModel>(Pre);
+            data.Presets = new List<AvatarController.AvatarData.PresetModel>(presets);
             return true;
         }
     }

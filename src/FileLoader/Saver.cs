@@ -19,14 +19,13 @@ namespace FileLoader
         {
             string fullPath = GData.mainPath + "Localization/" + GData.GetLang() + "/" + path + "/";
             // Returns the cached root when the key matches lastKey.
-            rootNode = dl(fullPath, key);
+            rootNode = LoadOrCreate(fullPath, key);
         }
-        public static void AddLocalization(string path, string key)
+        public static void AddLocalization(string key, string text)
         {
-            // Adds or overwrites the "Word" element. Here the path argument is the word key and
-            // the key argument is the text.
-            if (rootNode.Element("Word" + path) == null) rootNode.Add(new XElement("Word" + path, key));
-            else rootNode.Element("Word" + path).Value = key;
+            // Adds or overwrites the "Word" element.
+            if (rootNode.Element("Word" + key) == null) rootNode.Add(new XElement("Word" + key, text));
+            else rootNode.Element("Word" + key).Value = text;
         }
         public static void SaveLocalization(string path, string key)
         {
@@ -120,12 +119,12 @@ namespace FileLoader
         public static void SaveGModel(AvatarController.AvatarBody avatarB)
         {
             XElement rootNode = new XElement("root");
-            var Frag = avatarB.GetLayers();
+            var fragments = avatarB.GetLayers();
             // An empty layer list throws. Only IdColor.x is stored, one value per layer.
-            string text = Frag[0].IdColor.x.ToString();
-            for (int i = 1; i < Frag.Count; i++)
+            string text = fragments[0].IdColor.x.ToString();
+            for (int i = 1; i < fragments.Count; i++)
             {
-                text += '_' + Frag[i].IdColor.x.ToString();
+                text += '_' + fragments[i].IdColor.x.ToString();
             }
             rootNode.Add(new XElement("Data", text));
             XDocument doc = new XDocument(rootNode);
@@ -160,19 +159,19 @@ namespace FileLoader
 
             // Only layers used by at least one unit are written, which matches the optional Layer
             // elements on load.
-            bool[] b = new bool[chunk.Layer.Length];
+            bool[] used = new bool[chunk.Layer.Length];
 
 
-            var u = chunk.GetUnits();
-            if (u.Count > 0)
+            var units = chunk.GetUnits();
+            if (units.Count > 0)
             {
-                text = u[0].Unit.Name; b[u[0].Unit.Layer] = true;
-                for (int i = 1; i < u.Count; i++) { text += '_' + u[i].Unit.Name; b[u[i].Unit.Layer] = true; }
+                text = units[0].Unit.Name; used[units[0].Unit.Layer] = true;
+                for (int i = 1; i < units.Count; i++) { text += '_' + units[i].Unit.Name; used[units[i].Unit.Layer] = true; }
             }
             rootNode.Add(new XElement("Tile", text));
             for (int i = 0; i < chunk.Layer.Length; i++)
             {
-                if (!b[i]) continue;
+                if (!used[i]) continue;
 
                 var l = chunk.Layer[i];
                 text = l.Position[0].ToString();
@@ -199,7 +198,7 @@ namespace FileLoader
         /// Creates a stub file with a Version element when none exists, then parses it, so the
         /// result is never null unless the file lacks a root.
         /// </summary>
-        internal static XElement dl(string fullPath, string key)
+        internal static XElement LoadOrCreate(string fullPath, string key)
         {
             if (lastKey == key) return rootNode;
             if (!File.Exists(fullPath + key + ".xml"))
