@@ -156,27 +156,27 @@ public class AvatarController : MonoBehaviour
                 switch (layerStr[0])
                 {
                     case "Hair":
-                        drawr(Hair, layerStr[1], r);
+                        AddRenderer(Hair, layerStr[1], r);
                         break;
                     case "Cloth":
-                        drawr(Cloth, layerStr[1], r);
+                        AddRenderer(Cloth, layerStr[1], r);
                         break;
                     case "Skin":
-                        drawr(Skin, layerStr[1], r);
+                        AddRenderer(Skin, layerStr[1], r);
                         break;
                     case "Fur":
-                        drawr(Fur, layerStr[1], r);
+                        AddRenderer(Fur, layerStr[1], r);
                         break;
                     // Child names use the prefix "Accs", while SelectLayer and GetLayers look this
                     // list up as "Accessories".
                     case "Accs":
-                        drawr(Accessories, layerStr[1], r);
+                        AddRenderer(Accessories, layerStr[1], r);
                         break;
                     case "Eye":
-                        drawr(Eye, layerStr[1], r);
+                        AddRenderer(Eye, layerStr[1], r);
                         break;
                     case "Lip":
-                        drawr(Lip, layerStr[1], r);
+                        AddRenderer(Lip, layerStr[1], r);
                         break;
                 }
             }
@@ -274,8 +274,8 @@ public class AvatarController : MonoBehaviour
         }
 
         /// <summary>
-        /// Drops fragments with no renderers; drawr creates such fragments when it pads gaps in the
-        /// numbering.
+        /// Drops fragments with no renderers; AddRenderer creates such fragments when it pads gaps in
+        /// the numbering.
         /// </summary>
         public List<BodyFragment> GetLayer(string str)
         {
@@ -315,7 +315,7 @@ public class AvatarController : MonoBehaviour
         /// that 1-based slot: "Hair_3" on an empty list adds three fragments and puts r at index 2.
         /// The number must be at least 1.
         /// </summary>
-        internal static void drawr(List<BodyFragment> body, string str, CubismRenderer r)
+        internal static void AddRenderer(List<BodyFragment> body, string str, CubismRenderer r)
         {
             int num = (int.Parse(str));
 
@@ -330,76 +330,76 @@ public class AvatarController : MonoBehaviour
         }
     }
     /// <summary>
-    /// Presets for one body type; every accessor reads or writes the preset selected by preast.
+    /// Presets for one body type; every accessor reads or writes the preset at index preset.
     /// </summary>
     public class AvatarData
     {
         public string Name;
         public List<PresetModel> Presets;
-        private int preast = 0;
+        private int preset = 0;
         public class PresetModel
         {
             public string Name;
             /// <summary>
             /// Palette ids, one per fragment in GetLayers order.
             /// </summary>
-            public int[] vector2s;
+            public int[] PaletteIds;
             public Sprite Avatar;
             public Sprite Pallete;
             public PresetModel(string name, int[] data)
             {
                 Name = name;
-                vector2s = data;
+                PaletteIds = data;
             }
             /// <summary>
-            /// The copy shares the source's vector2s array, and Avatar and Pallete are left unset.
+            /// The copy shares the source's PaletteIds array, and Avatar and Pallete are left unset.
             /// </summary>
             public PresetModel(PresetModel data)
             {
                 Name = data.Name;
-                vector2s = data.vector2s;
+                PaletteIds = data.PaletteIds;
             }
         }
 
         public void SetName(string str)
         {
-            Presets[preast].Name = str;
+            Presets[preset].Name = str;
         }
         public string GetName()
         {
-            return Presets[preast].Name;
+            return Presets[preset].Name;
         }
         /// <summary>
         /// The index is not checked here; every later access indexes Presets with it.
         /// </summary>
         public void SetKey(int id)
         {
-            preast = id;
+            preset = id;
         }
-        public int GetKey() => preast;
+        public int GetKey() => preset;
         /// <summary>
         /// The preset must have no more entries than there are fragments; each one it covers starts
         /// at colour 0 of its palette, and fragments beyond its length keep their current IdColor.
         /// </summary>
         public void SetLayers(List<AvatarBody.BodyFragment> bodyFragments)
         {
-            for (int i = 0; i < Presets[preast].vector2s.Length; i ++)
+            for (int i = 0; i < Presets[preset].PaletteIds.Length; i ++)
             {
-                bodyFragments[i].IdColor = new Vector2Int(Presets[preast].vector2s[i], 0);
+                bodyFragments[i].IdColor = new Vector2Int(Presets[preset].PaletteIds[i], 0);
             }
         }
         public Sprite GetAvatar()
         {
-            return Presets[preast].Avatar;
+            return Presets[preset].Avatar;
         }
         /// <summary>
         /// The portrait is saved under Data/GModel/{key}/, with the preset index as the file name.
         /// </summary>
         public void SetAvatar(Sprite sprite, string key)
         {
-            Presets[preast].Avatar = sprite;
+            Presets[preset].Avatar = sprite;
 
-            FileLoader.Saver.SavePhoto(sprite.texture, $"Data/GModel/{key}/", preast.ToString());
+            FileLoader.Saver.SavePhoto(sprite.texture, $"Data/GModel/{key}/", preset.ToString());
         }
     }
 }

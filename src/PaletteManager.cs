@@ -96,11 +96,11 @@ public static class PaletteManager
 
     private static int weight = 0;
     private static int selectLayer = 0;
-    private static int palletMood = 0;
+    private static int palletMode = 0;
     /// <summary>
     /// Current page of the palette list, zero-based.
     /// </summary>
-    private static int palletLayer = 0;
+    private static int palletPage = 0;
 
     /// <summary>
     /// The order here fixes the row order of layers in OpenModel and the group indexes. Group i is
@@ -463,17 +463,17 @@ public static class PaletteManager
         {
             int mSize = 0;
 
-            foreach(int i in preset.vector2s)
+            foreach(int i in preset.PaletteIds)
                 if (palettes[i].Colors.Count > mSize)
                     mSize = palettes[i].Colors.Count;
 
-            Texture2D texture = new Texture2D(preset.vector2s.Length, mSize);
+            Texture2D texture = new Texture2D(preset.PaletteIds.Length, mSize);
 
             texture.filterMode = FilterMode.Point;
 
-            for (int i = 0; i < preset.vector2s.Length; i++)
+            for (int i = 0; i < preset.PaletteIds.Length; i++)
             {
-                PaletteCase paletteCase = palettes[preset.vector2s[i]];
+                PaletteCase paletteCase = palettes[preset.PaletteIds[i]];
 
                 for (int j = 0; j < mSize; j++)
                 {
@@ -809,9 +809,9 @@ public static class PaletteManager
     /// Fills the model window with every model, or with the presets of the current model. Only
     /// presets get a palette preview.
     /// </summary>
-    private static void SelectModel(string mood)
+    private static void SelectModel(string mode)
     {
-        ui.SelectModelText.text = $"Select {mood}";
+        ui.SelectModelText.text = $"Select {mode}";
 
         Debug.Log(avatarBody.Name);
 
@@ -823,7 +823,7 @@ public static class PaletteManager
         List<string> strings = new List<string>();
         List<Sprite> sprites2 = new List<Sprite>();
 
-        switch (mood)
+        switch (mode)
         {
             case "Model":
                 for (int i = 0; i < ui.avatarC.Bodys.Length; i++)
@@ -869,7 +869,7 @@ public static class PaletteManager
             g.GetComponent<Button>().onClick.RemoveAllListeners();
         }
 
-        switch (mood)
+        switch (mode)
         {
             case "Model":
                 for (int i = 0; i < sprites.Count; i++)
@@ -951,46 +951,46 @@ public static class PaletteManager
     }
 
     /// <summary>
-    /// mood -2 goes back a page, -1 goes forward, and -3 goes to the first page. Any other value is
+    /// mode -2 goes back a page, -1 goes forward, and -3 goes to the first page. Any other value is
     /// a GlobalId to open inside its group.
     /// </summary>
-    private static void SwitchPallete(int mood)
+    private static void SwitchPallete(int mode)
     {
 
-        switch (mood)
+        switch (mode)
         {
             case -2:
-                if (palletLayer > 0)
+                if (palletPage > 0)
                 {
-                    palletLayer--;
+                    palletPage--;
                 }
 
                 break;
 
             case -1:
                 // Moves on only when the next page starts at an existing palette.
-                if ((palletLayer + 1) * palletMaxSize < sortPalettes.Count)
+                if ((palletPage + 1) * palletMaxSize < sortPalettes.Count)
                 {
-                    palletLayer++;
+                    palletPage++;
                 }
                 break;
 
             case -3:
-                palletLayer = 0;
+                palletPage = 0;
 
                 break;
 
             default:
 
-                Debug.Log(mood);
+                Debug.Log(mode);
 
-                SortPallet(palettes[mood].Tayp);
+                SortPallet(palettes[mode].Tayp);
 
-                int id = sortPalettes.FindIndex(x => x.GlobalId == mood);
+                int id = sortPalettes.FindIndex(x => x.GlobalId == mode);
 
                 // Finds the page holding the palette. For example, list position 45 with a page
                 // size of 40 is on page 1.
-                palletLayer = id / palletMaxSize;
+                palletPage = id / palletMaxSize;
 
                 selectPallet = id;
 
@@ -999,7 +999,7 @@ public static class PaletteManager
 
         // Page count rounds up, and an empty list still has one page: 40 palettes show 1 page, 41
         // show 2, and 0 give (0 - 1) / 40 + 1 = 1, since integer division rounds toward zero.
-        ui.pageText.text = $"{1 + palletLayer}/{(sortPalettes.Count - 1) / palletMaxSize + 1}";
+        ui.pageText.text = $"{1 + palletPage}/{(sortPalettes.Count - 1) / palletMaxSize + 1}";
 
         LoadPalletes();
     }
@@ -1047,12 +1047,12 @@ public static class PaletteManager
     }
 
     /// <summary>
-    /// Shows up to palletMaxSize palettes starting at palletLayer * palletMaxSize and hides unused
+    /// Shows up to palletMaxSize palettes starting at palletPage * palletMaxSize and hides unused
     /// buttons. The selected palette is highlighted only when it is on this page.
     /// </summary>
     private static void LoadPalletes()
     {
-        int id = palletLayer * palletMaxSize;
+        int id = palletPage * palletMaxSize;
 
         int size = sortPalettes.Count - id;
 
@@ -1090,7 +1090,7 @@ public static class PaletteManager
     /// </summary>
     private static void SelectPallet(int num)
     {
-        int id = palletLayer * palletMaxSize;
+        int id = palletPage * palletMaxSize;
 
         int size = sortPalettes.Count - id;
 
@@ -1262,7 +1262,7 @@ public static class PaletteManager
                             GetComponent<TextMeshProUGUI>().text = name;
                     }
 
-                int idP = palletLayer * palletMaxSize;
+                int idP = palletPage * palletMaxSize;
 
                 int size = sortPalettes.Count - idP;
 

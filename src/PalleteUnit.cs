@@ -19,8 +19,8 @@ public class PalleteUnit : MonoBehaviour,IPointerEnterHandler,IPointerExitHandle
     private Vector3Int[] border = new Vector3Int[3];
 
     public RectTransform gTrans;
-    RectTransform PalliteC;
-    Image PalliteS;
+    RectTransform pickerRect;
+    Image pickerImage;
     List<Image> pColors;
 
 
@@ -39,16 +39,16 @@ public class PalleteUnit : MonoBehaviour,IPointerEnterHandler,IPointerExitHandle
 
     public void OpenCase(List<Image> image, RectTransform trans)
     {
-        if (PalliteC == null) PalliteC = GetComponent<RectTransform>();
+        if (pickerRect == null) pickerRect = GetComponent<RectTransform>();
         Vector2 mousePosition = Input.mousePosition;
         int centerX = Screen.width / 2;
         pColors = image;
-        Vector3 vector3 = trans.position;
-        float a = (gTrans.rect.width + trans.rect.width) / 2;
+        Vector3 position = trans.position;
+        float shift = (gTrans.rect.width + trans.rect.width) / 2;
         // The window opens toward the screen centre: with the pointer in the left half it goes to
         // the right of trans. It is shifted by half of both widths so the two edges meet.
-        vector3.x +=  mousePosition.x < centerX ? a : -a;
-        gTrans.position = vector3;
+        position.x +=  mousePosition.x < centerX ? shift : -shift;
+        gTrans.position = position;
         gTrans.gameObject.SetActive(true);
     }
 
@@ -78,19 +78,19 @@ public class PalleteUnit : MonoBehaviour,IPointerEnterHandler,IPointerExitHandle
         }
         // The sprite shares colorSelector, so it is made once and the Apply that follows still
         // shows up in it.
-        if (PalliteS.sprite == null || PalliteS.sprite.texture != colorSelector)
-            PalliteS.sprite = Sprite.Create(colorSelector, new Rect(0, 0, colorSelector.width, colorSelector.height), new Vector2(0.5f, 0.5f));
+        if (pickerImage.sprite == null || pickerImage.sprite.texture != colorSelector)
+            pickerImage.sprite = Sprite.Create(colorSelector, new Rect(0, 0, colorSelector.width, colorSelector.height), new Vector2(0.5f, 0.5f));
         colorSelector.Apply();
     }
 
 
     void Start()
     {
-        PalliteC = GetComponent<RectTransform>();
-        PalliteS = GetComponent<Image>();
+        pickerRect = GetComponent<RectTransform>();
+        pickerImage = GetComponent<Image>();
         slider.gameObject.AddComponent<ColorSlider>();
         slider.gameObject.GetComponent<ColorSlider>().PStart(this);
-        border[0] = new Vector3Int(Mathf.RoundToInt(PalliteC.rect.width), Mathf.RoundToInt(PalliteC.rect.height),0);
+        border[0] = new Vector3Int(Mathf.RoundToInt(pickerRect.rect.width), Mathf.RoundToInt(pickerRect.rect.height),0);
         colorSelector = new Texture2D(border[0].x, border[0].y, TextureFormat.ARGB32, false);
         NewColor(h);
     }
@@ -116,12 +116,12 @@ public class PalleteUnit : MonoBehaviour,IPointerEnterHandler,IPointerExitHandle
     {
         if (_isEnter)
         {
-            Vector2 mposition = Input.mousePosition;
-            Vector2 tansposision = PalliteC.position;
-            Vector2 vector2 = mposition - tansposision;
+            Vector2 mousePosition = Input.mousePosition;
+            Vector2 pickerPosition = pickerRect.position;
+            Vector2 offset = mousePosition - pickerPosition;
             // The pointer's offset from the picker's position is divided by its size: an offset of
             // (50,100) in a 200x200 picker gives hue 0.25 and saturation 0.5.
-            colorRet = Color.HSVToRGB(vector2.x / border[0].x, vector2.y / border[0].y,h);
+            colorRet = Color.HSVToRGB(offset.x / border[0].x, offset.y / border[0].y,h);
 
             // Swatches and the avatar are only updated when the colour changes, not on every
             // physics step.

@@ -170,20 +170,20 @@ internal static class RegionMenagment
         // The total rounds up, with at least one page: 7 or 12 regions over 12 rows give
         // (7 - 1) / 12 + 1 = 1, so the text reads "1/1", and 13 regions read "1/2".
         ui.RegionSheetText.text = $"{pageNum + 1}/{(regions.Count - 1) / ui.RegionList.childCount + 1}";
-        // i is the index of the first region on this page and j walks the rows. page is a new
+        // i is the index of the first region on this page and j walks the rows. regionId is a new
         // local on each pass, so each listener opens its own region.
         for (int i = pageNum * ui.RegionList.childCount, j = 0; j < ui.RegionList.childCount; j++)
         {
-            int page = j + i;
+            int regionId = j + i;
             Button button = ui.RegionList.GetChild(j).gameObject.GetComponent<Button>();
             // Rows are reused on every page change; clearing keeps listeners from earlier pages
             // from also firing.
             button.onClick.RemoveAllListeners();
             TextMeshProUGUI Text = ui.RegionList.GetChild(j).GetChild(0).gameObject.GetComponent<TextMeshProUGUI>();
-            if (regions.Count > page)
+            if (regions.Count > regionId)
             {
-                General.Region region = regions[page];
-                button.onClick.AddListener(() => OpenRegion(page));
+                General.Region region = regions[regionId];
+                button.onClick.AddListener(() => OpenRegion(regionId));
                 // The row shows the name followed by chefs/max and workers/max, so the first
                 // region reads "... 1/2 3/4".
                 Text.text = region.NamePublic+$" {region.Chefs.Count}/{region.ChefMax} {region.Worker.Count}/{region.WorkerMax}";

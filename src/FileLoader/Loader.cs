@@ -282,7 +282,7 @@ namespace FileLoader
                     var avatarBody = new AvatarController.AvatarBody(body[i], i, model);
                     model.Presets = new List<AvatarController.AvatarData.PresetModel>();
                     var preset = new AvatarController.AvatarData.PresetModel("Deffaut", new int[avatarBody.GetLayers().Count]);
-                    for (int o = 0; o < preset.vector2s.Length; o++) preset.vector2s[o] = o;
+                    for (int o = 0; o < preset.PaletteIds.Length; o++) preset.PaletteIds[o] = o;
                     model.Presets.Add(preset);
                 }
                 data[i] = model;
