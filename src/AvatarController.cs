@@ -317,7 +317,7 @@ public class AvatarController : MonoBehaviour
         /// </summary>
         internal static void AddRenderer(List<BodyFragment> body, string str, CubismRenderer r)
         {
-            int num = (int.Parse(str));
+            int num = int.Parse(str);
 
             if (num > body.Count)
             {
